@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace GALMEZA.EditorExtensions
+{ 
+    public class ReadOnlyAttribute : PropertyAttribute {}
+}

@@ -1,0 +1,58 @@
+using UnityEngine;
+
+namespace Synovik.Core.Camera
+{
+    /// <summary>
+    /// Renders the outline layer in black-backed form through a hidden camera, then blits the
+    /// result through the outline shader onto the screen.
+    /// </summary>
+    [ExecuteInEditMode]
+    public class OutlineEffect : MonoBehaviour
+    {
+        [SerializeField] private UnityEngine.Camera attachedCamera;
+        [SerializeField] private LayerMask          outlineLayer;
+        [SerializeField] private Shader             baseShader;
+        [SerializeField] private Shader             outlineEffectShader;
+        [SerializeField] private Color              outlineColor;
+
+        private UnityEngine.Camera tempCamera;
+        private Material           outlineEffectMaterial;
+
+        private void Start()
+        {
+            // The helper camera is disabled so that it renders only when RenderWithShader is
+            // called explicitly.
+            tempCamera = new GameObject().AddComponent<UnityEngine.Camera>();
+            tempCamera.enabled = false;
+            
+            outlineEffectMaterial = new Material(outlineEffectShader);
+        }
+        
+        private void OnRenderImage(RenderTexture source, RenderTexture destination)
+        {
+            // copy camera
+            tempCamera.CopyFrom(attachedCamera);
+            
+            // set proper settings
+            tempCamera.clearFlags = CameraClearFlags.Color;
+            tempCamera.backgroundColor = Color.black;
+            // Only objects on the outline layer are drawn into the temporary texture.
+            tempCamera.cullingMask = outlineLayer;
+
+            // create temp render texture
+            RenderTexture tempRendertexture = new RenderTexture(source.width, source.height, 0, RenderTextureFormat.ARGB32);
+            // A new texture is created every frame at the source size and released after the blit.
+            tempRendertexture.Create();
+            
+            // render with profided shader
+            tempCamera.targetTexture = tempRendertexture;
+            tempCamera.RenderWithShader(baseShader, "");
+
+            // use outline effect shader
+            Graphics.Blit(tempRendertexture, destination, outlineEffectMaterial);
+            
+            // release textures
+            tempRendertexture.Release();
+        }
+    }
+}

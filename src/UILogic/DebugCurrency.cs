@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace UILogic
+{
+	/// <summary>
+	/// Component with no members.
+	/// </summary>
+	public class DebugCurrency : MonoBehaviour
+	{
+	}
+}
