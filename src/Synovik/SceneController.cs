@@ -1,6 +1,5 @@
 using System.Collections;
 using Synovik;
-using PG.Core.Audio;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

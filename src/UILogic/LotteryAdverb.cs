@@ -1,5 +1,4 @@
 using Assets.Scripts.PG.Services.Adverb;
-using Synovik.Meta.Achievements;
 using Synovik.Meta.Data;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using Synovik.Meta.Data;
 using Synovik.Meta.Equipment;
-using Synovik.Meta.Player;
+using Synovik.Core.Props;
 using TMPro;
 using UIC;
 using UnityEngine;
@@ -63,8 +63,8 @@ namespace UILogic
 
             _buy.interactable = _equipment.CanBuy;
 
-            // Scrolls are priced in gold, and all other item types in diamonds.
-            if (_equipment.Type == EShopItemType.Scrolls)
+            // Items priced in gold show the gold sprite, and all others the diamond one.
+            if (_equipment.Type == Currency.CurrencyType.Coin)
             {
                 _currency.sprite = _controller.Gold;
             }

@@ -1,8 +1,5 @@
-using Assets.Scripts.UI.Screens.Containers;
 using Synovik.Core;
 using Synovik.Meta.Data;
-using Synovik.Meta.Player;
-using Synovik.UI.UIComponents.Diamonds;
 using TMPro;
 using UIC;
 using UnityEngine;

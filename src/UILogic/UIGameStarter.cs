@@ -4,9 +4,6 @@ using Synovik.Meta.Data;
 using UIC;
 using Synovik.UI.UILogic;
 using UnityEngine.UI;
-using Synovik.Mobile.UI.UI.Screens.Levelselect.Elements;
-using Synovik.SelectableObjects.Levels;
-using Synovik.Test.Debuggers;
 
 namespace UILogic
 {

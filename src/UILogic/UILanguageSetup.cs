@@ -1,4 +1,3 @@
-using Assets.Scripts.UI.Screens.Core;
 using Synovik.Meta.Data;
 using GALMEZA.LanguageSystem;
 using UIC;

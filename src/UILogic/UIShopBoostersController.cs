@@ -1,6 +1,5 @@
 using Synovik.Core.Character.Boosters;
 using Synovik.Meta.Economics;
-using PG.Microtransactions;
 using System.Collections.Generic;
 using UIC;
 using UnityEngine;

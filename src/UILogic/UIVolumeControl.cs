@@ -1,5 +1,4 @@
 using Synovik.Meta.Data;
-using Synovik.Singleton;
 using UIC;
 using UnityEngine;
 using UnityEngine.UI;
@@ -18,7 +17,7 @@ namespace UILogic
         {
             base.Init(screen);
             _musicSlider.onValueChanged.AddListener(SetMusic);
-            ManagerSingleton<SettingsManager>.Instance.SoundVolume = 0;
+            _fxSoundSlider.onValueChanged.AddListener(SetFXSounds);
         }
 
         public override void UpdateUI()

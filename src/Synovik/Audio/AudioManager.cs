@@ -1,5 +1,4 @@
 using Synovik.Meta.Data;
-using GALMEZA.StandardExtensions.ExtensionManagers;
 using UnityEngine;
 using UnityEngine.Audio;
 

@@ -4,7 +4,6 @@ using Synovik.Core.Character.Boosters;
 using Synovik.Meta.Equipment;
 using Synovik.Meta.Tasks.Achievements;
 using Synovik.Meta.Tasks.DayTasks;
-using PG;
 using UnityEngine;
 using Synovik.Meta.Data;
 using GALMEZA.Logger;

@@ -1,5 +1,4 @@
 using Synovik.Meta.Data;
-using PG.Core.Audio;
 using UnityEngine;
 using UnityEngine.UI;
 

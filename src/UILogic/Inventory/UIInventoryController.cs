@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Synovik.Meta.Economics;
+using Synovik.Core.Props;
 using TMPro;
 using UIC;
 using UnityEngine;
@@ -234,7 +235,7 @@ namespace UILogic.Inventory
                 
                 _price.text = _selected.Data.Cost.ToString();
                 
-                if(_selected.Data.Type == EquipmentInfo.EquipmentType.Gold)
+                if(_selected.Data.Type == Currency.CurrencyType.Coin)
                     this.ActiveSwitch(_goldIcon, _diamondsIcon);
                 else
                     this.ActiveSwitch(_diamondsIcon, _goldIcon);
@@ -282,7 +283,7 @@ namespace UILogic.Inventory
             }
             else
             {
-                if (_selected.Data.Type == EquipmentInfo.EquipmentType.Gold)
+                if (_selected.Data.Type == Currency.CurrencyType.Coin)
                 {
                     _onGoldPurchaseFailed.Invoke();
                 }

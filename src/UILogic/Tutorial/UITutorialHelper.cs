@@ -1,5 +1,4 @@
 using Synovik.Core.Character;
-using Synovik.Core.GeneratedWorld;
 using Synovik.Core.Props;
 using Synovik.Meta.Data;
 using UIC;

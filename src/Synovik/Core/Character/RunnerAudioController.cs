@@ -1,6 +1,5 @@
 using Synovik.Audio;
 using Synovik.Core.Props;
-using Synovik.Core.Social;
 using GALMEZA.StandardExtensions;
 using UnityEngine;
 using Random = UnityEngine.Random;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Synovik.Audio;
 using Synovik.Core.Character;
-using Synovik.Core.Props.Effects;
 using Synovik.Core.World;
 using GALMEZA.ObjectPooling;
 using UnityEngine;

@@ -320,6 +320,7 @@ namespace Synovik.Core.World
 			Chunk spawnedChunk = chunkToSpawn.Spawn(position, Quaternion.Euler(0, rotationAngle, 0), transform) as Chunk;
 			
 			spawnedChunk.SpawnDistance = spawnDistance;
+			lastSpawnedChunk = spawnedChunk;
 			chunksToDespawn.Add(new DespawnEntry(spawnedChunk));
 
 			// A front successor is queued only when the chunk defines one in the active mode
@@ -733,7 +734,7 @@ namespace Synovik.Core.World
 			{
 				case TrackSpawnOptions.RandomWithNoObstacles:
 					// Drops the lanes used by obstacles of lastSpawnedChunk. Here that is the
-					// chunk being filled, since GenerateChunk has not set lastSpawnedChunk. If all
+					// chunk being filled, since GenerateChunk sets it before the props. If all
 					// three lanes are taken the Random.Range below returns 0 and indexing the
 					// empty list throws.
 					tracks.RemoveAll(i => lastSpawnedChunk.obstacleArray.Select(entry => (int)entry.track).ToList().Contains(i));
@@ -790,9 +791,9 @@ namespace Synovik.Core.World
 
                 yield return null;
 			}
-            // Called without arguments after the turn, in contrast to RotateWorld, which set the
+            // Clears the blockers after the turn, in contrast to RotateWorld, which set the
             // left or right blocker for the duration of the turn.
-            GameManager.PlayerCharacter.SetTrackBlockers();
+            GameManager.PlayerCharacter.SetTrackBlockers(false, false, false);
 			GameManager.PlayerCharacter.transform.rotation.eulerAngles.SetY(expectedPlayerRotation);
 			GameManager.PlayerCharacter.MovementOverriden = false;
         }

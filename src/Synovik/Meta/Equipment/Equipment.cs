@@ -5,7 +5,7 @@ using Synovik.Meta.Data;
 using GALMEZA.StandardExtensions;
 using GALMEZA.LanguageSystem;
 using NaughtyAttributes;
-using Synovik.Core.Props.Currency;
+using static Synovik.Core.Props.Currency;
 using System.Linq;
 using GALMEZA.ObjectPooling;
 

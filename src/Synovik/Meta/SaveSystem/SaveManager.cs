@@ -4,6 +4,7 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using Synovik.Meta.Data;
 using GALMEZA.Logger;
+using GALMEZA.LanguageSystem;
 using GALMEZA.StandardExtensions;
 using UnityEngine;
 
@@ -117,6 +118,14 @@ namespace Synovik.Meta.SaveSystem
                           $"Expected: {serializationVersion}\n" +
                           $"Loaded {saveManager.serializationVersion}");
             }
+
+            ManagerSingleton<PlayerDataManager>.Instance = saveManager.playerDataManager;
+            ManagerSingleton<StatisticsDataManager>.Instance.CopyFrom(saveManager.statisticsDataManager);
+            ManagerSingleton<TasksDataManager>.Instance = saveManager.tasksDataManager;
+            ManagerSingleton<SettingsManager>.Instance = saveManager.settingsManager;
+            ManagerSingleton<UIDataManager>.Instance = saveManager.uiDataManager;
+            ManagerSingleton<ShopDataManager>.Instance = saveManager.shopDataManager;
+            LanguageManager.CurrentLanguage = saveManager.settingsManager.CurrentLanguage;
         }
         
         private void UpdateReferences()

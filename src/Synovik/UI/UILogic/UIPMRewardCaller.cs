@@ -1,5 +1,5 @@
 using UnityEngine;
-using Synovik.Core.GameManager;
+using static Synovik.Core.GameManager;
 using Synovik.Meta.Data;
 using UIC;
 using Synovik.Meta.Tasks;

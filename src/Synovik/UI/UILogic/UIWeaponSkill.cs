@@ -1,9 +1,8 @@
 using Synovik.Core.Character.Weapons;
-using Synovik.Core.GameManager;
+using static Synovik.Core.GameManager;
 using UIC;
 using UnityEngine;
 using UnityEngine.UI;
-using Synovik.UI.Utilities;
 
 namespace Synovik.UI.UILogic
 {

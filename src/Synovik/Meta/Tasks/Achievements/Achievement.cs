@@ -12,7 +12,7 @@ namespace Synovik.Meta.Tasks.Achievements
         public AchievementInfo AchievementData => _taskData as AchievementInfo;
         private bool _isCompleted;
 
-        public Achievement(AchievementInfo data) : base(data)
+        public Achievement(AchievementInfo data) : base(data, 0)
         {
             AttachEvent();
         }

@@ -9,7 +9,7 @@ namespace Synovik.UI.UILogic.Subcore2
     /// </summary>
     public class UICoreScreenDependentHider : ScreenLogicExtension
     {
-        [SerializeField] private UICore _parentCore;
+        [SerializeField] private UIC.UICore _parentCore;
         [SerializeField] private int _defaultScreen;
         [SerializeField] private int _interceptableScreen = 6;
         [SerializeField] private int _interceptableScreen1 = 12;

@@ -1,0 +1,8 @@
+namespace GALMEZA.CameraCast
+{
+    public enum CameraTransitionType
+    {
+        Linear,
+        Animation
+    }
+}

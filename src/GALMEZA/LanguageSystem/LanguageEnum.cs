@@ -1,0 +1,8 @@
+namespace GALMEZA.LanguageSystem
+{
+	public enum LanguageEnum
+	{
+		Russian,
+		English
+	}
+}

@@ -1,0 +1,10 @@
+namespace Synovik.Core.Camera
+{
+    public enum SwipeDirection
+    {
+        Up,
+        Down,
+        Left,
+        Right,
+    }
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+namespace Synovik.Core.Props.Enemies
+{
+    /// <summary>
+    /// Inspector hint: the field is drawn normally only while the named field holds the given
+    /// value. No effect at run time.
+    /// </summary>
+    public class DrawIfAttribute : PropertyAttribute
+    {
+        public bool IsConditionUsed { get; }
+        public string ComparedPropertyName { get; }
+        public object ComparedValue { get; }
+        public DisablingType DisablingType { get; }
+
+        public DrawIfAttribute(string comparedPropertyName, object comparedValue, DisablingType disablingType = DisablingType.ReadOnly)
+            : this(true, comparedPropertyName, comparedValue, disablingType)
+        {
+        }
+
+        /// <summary>
+        /// With isConditionUsed false the field is always drawn.
+        /// </summary>
+        public DrawIfAttribute(bool isConditionUsed, string comparedPropertyName, object comparedValue, DisablingType disablingType = DisablingType.ReadOnly)
+        {
+            IsConditionUsed = isConditionUsed;
+            ComparedPropertyName = comparedPropertyName;
+            ComparedValue = comparedValue;
+            DisablingType = disablingType;
+        }
+    }
+}

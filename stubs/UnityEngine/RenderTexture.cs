@@ -1,0 +1,29 @@
+// Stands in for Unity's engine: UnityEngine.RenderTexture and RenderTextureFormat (sizes kept, no pixels).
+namespace UnityEngine
+{
+    public enum RenderTextureFormat
+    {
+        ARGB32
+    }
+
+    public class RenderTexture : Texture
+    {
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
+        {
+            this.width = width;
+            this.height = height;
+        }
+
+        public int width { get; set; }
+        public int height { get; set; }
+
+        public bool Create()
+        {
+            return true;
+        }
+
+        public void Release()
+        {
+        }
+    }
+}

@@ -1,0 +1,160 @@
+using GALMEZA.CameraCast;
+using GALMEZA.LanguageSystem;
+using GALMEZA.ObjectPooling;
+using TMPro;
+using UIC;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Issue 2: the GALMEZA and UIC frameworks (screens, pooling, language, camera cast).
+    public class FrameworkTests : EngineTest
+    {
+        public FrameworkTests()
+        {
+            ObjectPool.DestroyAllPools();
+            LanguageManager.OnLanguageChange.RemoveAllListeners();
+        }
+
+        private static T Screen<T>(string name, Transform core) where T : UIScreen =>
+            SceneKit.Add<T>(name, core).Set("_extensions", new ScreenLogicExtension[0]);
+
+        [Fact]
+        public void UicNavigatesScreensWithTransitionBackResetAndGroups()
+        {
+            var core = SceneKit.Add<UICore>("Core");
+            var home = Screen<UIScreen>("Home", core.transform);
+            var shop = Screen<UIScreen>("Shop", core.transform);
+            var settings = Screen<UIScreen>("Settings", core.transform);
+            var shopPanel = Screen<ScreenGroupElement>("ShopPanel", core.transform).Set("_dependentElements", new[] { shop });
+            var button = SceneKit.Add<Button>("ToShop", home.transform);
+            var transition = button.gameObject.AddComponent<UITransition>()
+                .Set("_transition", new UITransitionEntry(button).Set("_destination", shop));
+            home.Set("_extensions", new ScreenLogicExtension[] { transition });
+            core.Set("_screens", new[] { home, shop, settings }).Set("_defaultScreen", home)
+                .Set("_groupElements", new[] { shopPanel });
+            core.gameObject.SetActive(true);
+            EngineHost.RunFrame();
+
+            Assert.Same(home, core.CurrentScreen);
+            Assert.True(home.gameObject.activeSelf);
+            Assert.False(shop.gameObject.activeSelf || settings.gameObject.activeSelf || shopPanel.gameObject.activeSelf);
+
+            button.onClick.Invoke();
+            Assert.Same(shop, core.CurrentScreen);
+            Assert.False(home.gameObject.activeSelf);
+            Assert.True(shop.gameObject.activeSelf && shopPanel.gameObject.activeSelf);
+
+            core.ShowScreen(settings);
+            Assert.False(shopPanel.gameObject.activeSelf);
+            core.Back();
+            Assert.Same(shop, core.CurrentScreen);
+            Assert.True(shopPanel.gameObject.activeSelf);
+            Assert.False(settings.gameObject.activeSelf);
+
+            core.ShowScreen(settings);
+            core.ResetStack();
+            Assert.Same(home, core.CurrentScreen);
+            Assert.True(home.gameObject.activeSelf);
+            Assert.False(shop.gameObject.activeSelf || settings.gameObject.activeSelf || shopPanel.gameObject.activeSelf);
+            core.Back();
+            Assert.Same(home, core.CurrentScreen);
+        }
+
+        [Fact]
+        public void PoolSpawnsOneCloneAndReusesItAfterDestroy()
+        {
+            var prefab = EngineHost.CreateAsset("Coin").AddComponent<PoolableObject>();
+
+            var first = prefab.Spawn(new Vector3(1, 0, 0));
+            Assert.NotSame(prefab, first);
+            Assert.Equal("Coin(Clone)", first.name);
+            Assert.True(first.gameObject.activeInHierarchy);
+            Assert.Equal(1f, first.transform.position.x, 3);
+
+            first.Destroy();
+            Assert.False(first.gameObject.activeSelf);
+            var second = prefab.Spawn(new Vector3(0, 0, 5));
+            Assert.Same(first, second);
+            Assert.True(second.gameObject.activeInHierarchy);
+            Assert.Equal(new[] { 0f, 0f, 5f }, new[] { second.transform.position.x, second.transform.position.y, second.transform.position.z });
+            Assert.Single(Object.FindObjectsOfType<PoolableObject>());
+        }
+
+        [Fact]
+        public void PoolableObjectReturnsToItsPoolAfterTheDelayOnScaledTime()
+        {
+            var spawned = EngineHost.CreateAsset("Bullet").AddComponent<PoolableObject>().Spawn(Vector3.zero);
+            spawned.Destroy(1f);
+            Time.timeScale = 0f;
+            EngineHost.RunFor(2f);
+            Assert.True(spawned.gameObject.activeSelf);
+
+            Time.timeScale = 1f;
+            EngineHost.RunFor(1.1f);
+            Assert.False(spawned.gameObject.activeSelf);
+            Assert.Equal(1, spawned.ObjectPool.Size);
+        }
+
+        [Fact]
+        public void LanguageSwitchChangesTextOfActiveLabelsOnly()
+        {
+            var label = SceneKit.Add<TextMeshProUGUI>("Label");
+            var data = new LanguageData().Set("RussianText", "Играть").Set("EnglishText", "Play");
+            label.gameObject.AddComponent<LanguageComponentTMP>().Set("Translations", data);
+            LanguageManager.CurrentLanguage = LanguageEnum.English;
+            label.gameObject.SetActive(true);
+            Assert.Equal("Play", label.text);
+
+            LanguageManager.CurrentLanguage = LanguageEnum.Russian;
+            Assert.Equal("Играть", label.text);
+
+            label.gameObject.SetActive(false);
+            LanguageManager.CurrentLanguage = LanguageEnum.English;
+            Assert.Equal("Играть", label.text);
+        }
+
+        private static (CastCameraController, Transform) CameraRig(float duration)
+        {
+            SceneKit.Add<CameraOperator>("Menu").Set("cameraName", "Menu").gameObject.SetActive(true);
+            SceneKit.Add<CameraOperator>("Run").Set("cameraName", "Run").Set("position", new Vector3(0, 0, 10))
+                .Set("rotation", new Vector3(0, 90, 0)).gameObject.SetActive(true);
+            var transition = new CameraTransition().Set("transitionName", "ToRun").Set("baseOperatorName", "Menu")
+                .Set("nextOperatorName", "Run").Set("transitionType", CameraTransitionType.Linear).Set("duration", duration);
+            var group = ScriptableObject.CreateInstance<TransitionGroup>().Set("cameraTransitions", new[] { transition });
+            var rig = new GameObject("Rig").transform;
+            var controller = SceneKit.Add<CastCameraController>("Cast").Set("rigObject", rig).Set("cameraTransitions", group);
+            controller.gameObject.SetActive(true);
+            return (controller, rig);
+        }
+
+        [Fact]
+        public void CameraCastMovesTheRigBetweenOperatorsOverTheDuration()
+        {
+            var (controller, rig) = CameraRig(1f);
+
+            controller.PerformTransition("ToRun");
+            EngineHost.RunFor(0.5f);
+            Assert.InRange(rig.localPosition.z, 3f, 7f);
+            Assert.InRange(rig.localRotation.eulerAngles.y, 30f, 60f);
+
+            EngineHost.RunFor(0.6f);
+            Assert.Equal(10f, rig.localPosition.z, 3);
+            Assert.Equal(90f, rig.localRotation.eulerAngles.y, 2);
+        }
+
+        [Fact]
+        public void CameraCastSnapsWithZeroDurationAndIgnoresUnknownIds()
+        {
+            var (controller, rig) = CameraRig(0f);
+
+            controller.PerformTransition("Nowhere");
+            Assert.Equal(0f, rig.localPosition.z);
+
+            controller.PerformTransition("ToRun");
+            Assert.Equal(10f, rig.localPosition.z, 3);
+        }
+    }
+}

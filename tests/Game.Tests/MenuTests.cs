@@ -1,0 +1,381 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using GALMEZA.LanguageSystem;
+using GALMEZA.CameraCast;
+using GALMEZA.ObjectPooling;
+using Synovik.Core;
+using Synovik.Core.Camera;
+using Synovik.Core.Character;
+using Synovik.Core.Character.Boosters;
+using Synovik.Core.Character.Weapons;
+using Synovik.Core.World;
+using Synovik.Core.Props;
+using Synovik.Meta.Chests;
+using Synovik.Meta.Data;
+using Synovik.Meta.Economics;
+using Synovik.Meta.Equipment;
+using TMPro;
+using UIC;
+using UILogic;
+using UILogic.FreeReward;
+using UILogic.Inventory;
+using UILogic.UIreward2;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Issue 5: the menu's screens, built in code on a UICore as the scene holds them.
+    public class MenuTests : EngineTest
+    {
+        public MenuTests()
+        {
+            ManagerSingleton<PlayerDataManager>.Instance = new PlayerDataManager();
+            ManagerSingleton<StatisticsDataManager>.Instance = new StatisticsDataManager();
+            ManagerSingleton<ShopDataManager>.Instance = new ShopDataManager();
+            ManagerSingleton<SettingsManager>.Instance = new SettingsManager();
+            // The run's static state outlives a scene.
+            ObjectPool.DestroyAllPools();
+            foreach (var type in new[] { typeof(GameManager), typeof(TutorialElement) })
+                foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+                    field.SetValue(null, null);
+            typeof(GameManager).GetProperty("IsInGame").SetValue(null, false);
+            typeof(GameManager).GetProperty("IsPaused").SetValue(null, false);
+        }
+
+        private static PlayerDataManager Player => ManagerSingleton<PlayerDataManager>.Instance;
+
+        // ---- builders ------------------------------------------------------------------------
+
+        // What the scene holds in the serialized fields a test leaves empty: a fresh object for each
+        // UI control, object and event, empty strings, arrays, lists and curves, and new plain values.
+        private static T Fill<T>(T target) where T : class
+        {
+            for (var type = target.GetType(); type.Assembly != typeof(GameObject).Assembly; type = type.BaseType)
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    FillField(target, field, (target as Component)?.transform, 2);
+            return target;
+        }
+
+        private static void FillField(object owner, FieldInfo field, Transform parent, int depth)
+        {
+            var type = field.FieldType;
+            if (!(field.IsPublic || field.IsDefined(typeof(SerializeField))) || field.IsInitOnly || (field.GetValue(owner) != null && !type.IsValueType)) return;
+            object value = null;
+            if (type == typeof(string)) value = "";
+            else if (type.IsArray) value = Array.CreateInstance(type.GetElementType(), 0);
+            else if (type == typeof(AnimationCurve)) value = new AnimationCurve();
+            else if (type == typeof(GameObject)) value = Child(parent, field.Name).gameObject;
+            else if (type == typeof(Transform)) value = Child(parent, field.Name);
+            else if (type == typeof(Material)) value = new Material((Shader)null);
+            else if (typeof(Component).IsAssignableFrom(type) && (type.Namespace.StartsWith("UnityEngine.UI") || type.Namespace == "TMPro"
+                     || type == typeof(CanvasGroup) || type == typeof(RectTransform) || type == typeof(ParticleSystem)))
+                value = typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(Child(parent, field.Name).gameObject, null);
+            else if (typeof(UnityEventBase).IsAssignableFrom(type) || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
+                value = Activator.CreateInstance(type);
+            else if (depth > 0 && type.IsDefined(typeof(SerializableAttribute)) && !type.IsPrimitive && !type.IsEnum && !typeof(UnityEngine.Object).IsAssignableFrom(type)
+                     && (type.IsValueType || type.GetConstructor(Type.EmptyTypes) != null) && type.Namespace != "System" && type.Namespace != "UnityEngine")
+            {
+                value = field.GetValue(owner) ?? Activator.CreateInstance(type);
+                foreach (var inner in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    FillField(value, inner, parent, depth - 1);
+            }
+            if (value != null) field.SetValue(owner, value);
+        }
+
+        private static Transform Child(Transform parent, string name)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            return go.transform;
+        }
+
+        // A screen with its extensions on its own (inactive) object.
+        private static UIScreen Screen(string name = "screen") => SceneKit.Add<UIScreen>(name).Set("_extensions", new ScreenLogicExtension[0]);
+
+        private static T Ext<T>(UIScreen screen) where T : ScreenLogicExtension
+        {
+            var ext = Fill(screen.gameObject.AddComponent<T>());
+            screen.Set("_extensions", screen.Get<ScreenLogicExtension[]>("_extensions").Append(ext).ToArray());
+            return ext;
+        }
+
+        // The core inits its screens in Awake and shows screen 0 at Start (the first frame).
+        private static UICore Core(params UIScreen[] screens)
+        {
+            var core = SceneKit.Add<UICore>("core").Set("_screens", screens).Set("_groupElements", new ScreenGroupElement[0]);
+            core.gameObject.SetActive(true);
+            EngineHost.RunFrame();
+            return core;
+        }
+
+        private static T Active<T>(T component) where T : Component
+        {
+            component.gameObject.SetActive(true);
+            return component;
+        }
+
+        private static T Prefab<T>(string name) where T : Component => Fill(EngineHost.CreateAsset(name).AddComponent<T>());
+
+        private static Shop MakeShop() => Active(SceneKit.Add<Shop>("shop"));
+
+        private static EquipmentInfo Item(int id, EquipmentInfo.EquipmentType kind, int cost, Currency.CurrencyType currency)
+            => ScriptableObject.CreateInstance<EquipmentInfo>().Set("ID", id).Set("equipmentType", kind).Set("cost", cost).Set("type", currency)
+                .Set("_name", new LanguageData()).Set("description", new LanguageData());
+
+        // The game scene: a one-chunk track on the ground layer, the game manager, camera and doors, and the runner.
+        private static RunnerCharacter RunScene()
+        {
+            var asset = EngineHost.CreateAsset("Straight");
+            asset.layer = 8;
+            var ground = asset.AddComponent<BoxCollider>();
+            ground.center = new Vector3(0, -0.5f, 10);
+            ground.size = new Vector3(9, 1, 20);
+            var chunk = Fill(asset.AddComponent<Chunk>()).Set("endLocalPosition", new Vector3(0, 0, 20));
+            chunk.FrontNextChunks.Set("nextChunks", new[] { chunk });
+            var world = Fill(SceneKit.Add<WorldGenerator>("World")).Set("startingChunk", chunk).Set("levelLayer", (LayerMask)(1 << 8));
+            var manager = Fill(SceneKit.Add<GameManager>("Game")).Set("runDelay", 0.1f).Set("deathScreenDelay", 0.1f).Set("restartGameBaseCost", 5)
+                .Set("restartGameCostMultiplier", 2).Set("adRestartCounter", 3).Set("accelerationDuration", 100f);
+            manager.Get<RatingCoefficients>("ratingCoefficients").Set("coinPrice", 10);
+            var cast = Fill(SceneKit.Add<CastCameraController>("Cast")).Set("cameraTransitions", Fill(ScriptableObject.CreateInstance<TransitionGroup>()));
+            var doors = SceneKit.Add<DoorsOpening>("Doors");
+            doors.Set("doorsAnimator", doors.gameObject.AddComponent<Animator>());
+            var camera = Fill(SceneKit.Add<CameraController>("Camera"));
+            var runner = Fill(SceneKit.Add<RunnerCharacter>("Runner"));
+            var go = runner.gameObject;
+            go.transform.position = new Vector3(0, 0, 1);
+            var animator = go.AddComponent<Animator>();
+            runner.Set("characterController", go.AddComponent<CharacterController>()).Set("attachedCollider", go.AddComponent<CapsuleCollider>())
+                .Set("characterPlayerController", Fill(go.AddComponent<CharacterPlayerController>()).Set("character", runner))
+                .Set("runnerAnimationController", Fill(go.AddComponent<RunnerAnimationController>()).Set("runner", runner).Set("animator", animator))
+                .Set("weaponAimer", Fill(go.AddComponent<WeaponAimer>()).Set("baseRunner", runner))
+                .Set("coinMagnet", Fill(go.AddComponent<RunnerCoinMagnet>()).Set("baseCharacter", runner))
+                .Set("runnerEffects", Fill(go.AddComponent<RunnerEffects>()).Set("baseCharacter", runner))
+                .Set("defaultNumberOfLives", 3).Set("runningSpeed", 10f).Set("groundLayerMask", (LayerMask)(1 << 8));
+            foreach (Component component in new Component[] { world, cast, doors, camera, runner, manager })
+                component.gameObject.SetActive(true);
+            return runner;
+        }
+
+        private static Reward Gold(int gold, int id = 0) => new Reward(null, gold, 0, null, Reward.RewardType.Gold).Set("_id", id);
+
+        private static void Click(Button button) => button.onClick.Invoke();
+
+        private static Func<int> Counter(UnityEvent e)
+        {
+            var count = 0;
+            e.AddListener(() => count++);
+            return () => count;
+        }
+
+        // ---- jobs ----------------------------------------------------------------------------
+
+        [Fact]
+        public void Shop_CardsBuyEquipmentAndBoosters_AndDealsTrade()
+        {
+            Player.Gold = 500;
+            Player.Diamonds = 30;
+            var sword = Item(1, EquipmentInfo.EquipmentType.MeleeWeapon, 200, Currency.CurrencyType.Coin);
+            var skin = Item(2, EquipmentInfo.EquipmentType.Skin, 20, Currency.CurrencyType.Diamond);
+            var booster = ScriptableObject.CreateInstance<CoinsBoost>().Set("ID", 7).Set("price", 100).Set("_name", new LanguageData()).Set("_description", new LanguageData());
+            var cheap = new DiamondsForGold().Set("diamonds", 10).Set("gold", 1000);
+            var dear = new DiamondsForGold().Set("diamonds", 50).Set("gold", 9000);
+            var shop = MakeShop();
+            shop.AllInGameWeapons.Add(sword);
+            shop.AllInGameSkins.Add(skin);
+            shop.Get<System.Collections.Generic.List<Booster>>("boosters").Add(booster);
+            shop.DiamondsForGoldDeals.AddRange(new[] { cheap, dear });
+
+            var screen = Screen();
+            var filler = Ext<UIShopContentFiller>(screen).Set("_container", Prefab<ShopContainer>("card"));
+            var boosters = Ext<UIShopBoostersController>(screen).Set("_container", Prefab<UIShopBoostersContainer>("boosterCard"));
+            var deals = Ext<UIShopCurrencyController>(screen).Set("_containers", new[] { Fill(Active(SceneKit.Add<UIShopCurrencyContainer>("deal1"))), Fill(Active(SceneKit.Add<UIShopCurrencyContainer>("deal2"))) });
+            Core(screen);
+
+            var weaponCard = UnityEngine.Object.FindObjectsOfType<ShopContainer>().Single();
+            Click(weaponCard.Get<Button>("_buy"));
+            Assert.True(sword.HasBeenBought);
+            Assert.Equal(300, Player.Gold);
+            Assert.False(weaponCard.gameObject.activeSelf); // bought: no longer on sale
+
+            Click(filler.Get<Button>("_skinsNav"));
+            Click(UnityEngine.Object.FindObjectsOfType<ShopContainer>().Single().Get<Button>("_buy"));
+            Assert.True(skin.HasBeenBought);
+            Assert.Equal(10, Player.Diamonds);
+
+            Click(UnityEngine.Object.FindObjectOfType<UIShopBoostersContainer>().Get<Button>("_buy"));
+            Assert.Equal(1, Player.BoosterData.BoosterCount(7));
+            Assert.Equal(200, Player.Gold);
+
+            var containers = deals.Get<UIShopCurrencyContainer[]>("_containers");
+            var cantBuy = Counter(containers[1].Get<UnityEvent>("_onCantBuy"));
+            Click(containers[0].Get<Button>("_button"));
+            Assert.Equal((0, 1200), (Player.Diamonds, Player.Gold));
+            Click(containers[1].Get<Button>("_button"));
+            Assert.Equal(1, cantBuy());
+            Assert.Equal((0, 1200), (Player.Diamonds, Player.Gold));
+        }
+            [Fact]
+        public void Inventory_SelectingPreviews_ButtonBuysAndEquips_OrFiresFailedEvent()
+        {
+            Player.Gold = 150;
+            Player.Diamonds = 10;
+            var preview = Active(SceneKit.Add<PreviewManager>("preview").Set("previewCamera", new GameObject("camera").AddComponent<Camera>()));
+            var axe = Item(1, EquipmentInfo.EquipmentType.MeleeWeapon, 100, Currency.CurrencyType.Coin).Set("previewObject", Prefab<EquipmentPreview>("axePreview"));
+            var hammer = Item(2, EquipmentInfo.EquipmentType.MeleeWeapon, 50, Currency.CurrencyType.Diamond);
+            MakeShop().AllInGameWeapons.AddRange(new[] { axe, hammer });
+            var screen = Screen();
+            var panel = Ext<UICurrencyPanel>(screen);
+            var inventory = Ext<UIInventoryController>(screen).Set("_containerPrefab", Prefab<UIInventoryContainer>("tile"));
+            var goldFailed = Counter(inventory.Get<UnityEvent>("_onGoldPurchaseFailed"));
+            var diamondsFailed = Counter(inventory.Get<UnityEvent>("_onDiamonsPurchaseFailed"));
+            Core(screen);
+
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<EquipmentPreview>()); // the axe, selected first
+            Assert.True(inventory.Get<GameObject>("_goldIcon").activeSelf);
+            Click(inventory.Get<Button>("_button"));
+            Assert.True(axe.Equipment.IsEquipped);
+            Assert.Equal("50", panel.Get<TextMeshProUGUI>("Coins").text);
+
+            inventory.Get<UnityEngine.UI.Extensions.HorizontalScrollSnap>("_scrollController").ChangePage(1);
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<EquipmentPreview>()); // the hammer has none
+            Click(inventory.Get<Button>("_button"));
+            Assert.False(hammer.HasBeenBought);
+            Assert.Equal((0, 1), (goldFailed(), diamondsFailed()));
+        }
+
+        [Fact]
+        public void IapPack_UnpaidPurchaseChangesNothing_CompletedOneAddsDiamondsAndShowsPopup()
+        {
+            var popupScreen = Screen("popup");
+            var popup = Ext<UIRewardPopUp>(popupScreen);
+            var core = Core(Screen("main"), popupScreen);
+            var pack = SceneKit.Add<Button>("smallPack").gameObject.AddComponent<UnityEngine.Purchasing.IAPButton>();
+            Active(pack);
+            Active(SceneKit.Add<IAPButtonsController>("iap").Set("SmallPack", pack));
+            EngineHost.RunFrame();
+
+            Click(pack.GetComponent<Button>());
+            Assert.Equal(0, Player.Diamonds);
+            Assert.Equal(0, core.CurrentScreen.Id);
+
+            var payout = new UnityEngine.Purchasing.PayoutDefinition(UnityEngine.Purchasing.PayoutType.Currency, "Diamonds", 100);
+            pack.CompletePurchaseForTest(new UnityEngine.Purchasing.Product(new UnityEngine.Purchasing.ProductDefinition("small", payout)));
+            Assert.Equal(100, Player.Diamonds);
+            Assert.Same(popupScreen, core.CurrentScreen);
+            Assert.Equal("x 100", popup.Get<TextMeshProUGUI>("_diamondsText").text);
+        }
+
+        [Fact]
+        public void FortuneWheel_AdSpinPays_DiamondSpinTakesPrice_AdWaitsForTimer()
+        {
+            Player.Diamonds = 100;
+            var shop = MakeShop();
+            var entries = new System.Collections.Generic.List<Synovik.Meta.RewardEntry> { new Synovik.Meta.RewardEntry().Set("reward", Gold(50, 2)).Set("probability", 1f) };
+            shop.Lottery.Set("rewards", new System.Collections.Generic.List<Synovik.Meta.RangeRewardEntry> { new Synovik.Meta.RangeRewardEntry().Set("rewardEntries", entries).Set("maxSpin", 100) })
+                .Set("cleanRewardCounTypes", new System.Collections.Generic.List<Reward.RewardType>()).Set("diamondRollPrice", 30);
+            var screen = Screen();
+            var wheel = Ext<FortuneWheel>(screen).Set("_accelerationTime", 0.1f).Set("_decelerationTime", 0.1f)
+                .Set("_highlighters", Enumerable.Range(0, 6).Select(i => new GameObject("highlight")).ToArray()).Set("_tryUrLuck", new LanguageData());
+            var adButton = SceneKit.Add<Button>("adSpin");
+            Active(adButton.gameObject.AddComponent<LotteryAdverb>().Set("_wheel", wheel));
+            wheel.Set("_spinButton", adButton);
+            Core(screen);
+
+            Click(adButton);
+            EngineHost.RunFor(0.5f);
+            Assert.Equal(50, Player.Gold);
+            Assert.Equal(1, ManagerSingleton<StatisticsDataManager>.Instance.AdsWatched);
+            Assert.False(adButton.interactable);
+            Assert.Matches(@"^0[34]:\d\d:\d\d$", wheel.Get<TextMeshProUGUI>("_header").text); // the countdown
+
+            Click(adButton); // the timer runs: no roll
+            EngineHost.RunFor(0.5f);
+            Assert.Equal(50, Player.Gold);
+
+            Click(wheel.Get<Button>("_crystalsSpin"));
+            EngineHost.RunFor(0.5f);
+            Assert.Equal((70, 100), (Player.Diamonds, Player.Gold));
+        }
+
+        [Fact]
+        public void FreeRewards_AdOnCurrentBoxPaysIt_AndMovesToTheNext()
+        {
+            var shop = MakeShop();
+            shop.AdReward.Set("rewards", new[] { Gold(10), Gold(20), Gold(30) });
+            var popupScreen = Screen("popup");
+            var popup = Ext<UIRewardPopUp>(popupScreen);
+            var screen = Screen();
+            var boxes = Enumerable.Range(0, 3).Select(i => Fill(SceneKit.Add<Button>("box").gameObject.AddComponent<UIFreeRewardBox>())).ToArray();
+            foreach (var box in boxes) Active(box);
+            Ext<UILogic.FreeReward.UIFreeRewardController>(screen).Set("_boxes", boxes).Set("_translations", new LanguageData());
+            var core = Core(screen, popupScreen);
+
+            Click(boxes[0].GetComponent<Button>());
+            Assert.Equal(10, Player.Gold);
+            Assert.Equal(1, shop.AdReward.CurrentRewardLevel);
+            Assert.Same(popupScreen, core.CurrentScreen);
+            Assert.Equal("x 10", popup.Get<TextMeshProUGUI>("_goldText").text);
+            Assert.True(boxes[0].Get<GameObject>("_fade").activeSelf);
+            Assert.False(boxes[1].Get<GameObject>("_fade").activeSelf);
+
+            Click(boxes[0].GetComponent<Button>()); // already received
+            Assert.Equal(10, Player.Gold);
+            Click(boxes[1].GetComponent<Button>());
+            Assert.Equal(30, Player.Gold);
+        }
+
+        [Fact]
+        public void DailyReward_PaysTodaysRewardOnce_OnlyWithTheDaysPiecesCollected()
+        {
+            var shop = MakeShop();
+            shop.DailyRewards.Set("dailyRewards", new System.Collections.Generic.List<Reward> { Gold(100), Gold(200) }).Set("dailyPrizeAmount", 2);
+            var screen = Screen();
+            var days = Enumerable.Range(0, 2).Select(i => Active(Fill(SceneKit.Add<DefaultNamespace.DailyReward.DayliRewardContainer>("day")))).ToArray();
+            var daily = Ext<DefaultNamespace.DailyReward.DailyRewardController>(screen).Set("_containers", days);
+            Core(screen);
+
+            Click(days[0].Get<Button>("_collect"));
+            Assert.Equal(0, Player.Gold); // no pieces yet
+            shop.DailyRewards.RegisterDailyPrize();
+            shop.DailyRewards.RegisterDailyPrize();
+            Click(days[1].Get<Button>("_collect")); // not today
+            Click(days[0].Get<Button>("_collect"));
+            Click(days[0].Get<Button>("_collect"));
+            Assert.Equal(100, Player.Gold);
+        }
+
+        [Fact]
+        public void Settings_SlidersSetSavedVolumes_LanguageButtonsSwitchTexts_QualitySliderSetsLevel()
+        {
+            var settings = ManagerSingleton<SettingsManager>.Instance;
+            settings.SoundVolume = 0.7f;
+            var screen = Screen();
+            var volume = Ext<UIVolumeControl>(screen);
+            var language = Ext<UILanguageSetup>(screen);
+            var quality = Fill(SceneKit.Add<UIQualitySettings>("quality"));
+            quality.Get<Slider>("_slider").maxValue = 5;
+            Active(quality);
+            var label = SceneKit.Add<TextMeshProUGUI>("label");
+            Active(label.gameObject.AddComponent<LanguageComponentTMP>().Set("Translations", new LanguageData().Set("RussianText", "Привет").Set("EnglishText", "Hello")));
+            Core(screen);
+
+            Assert.Equal(0.7f, settings.SoundVolume); // opening settings keeps the saved effects volume
+            volume.Get<Slider>("_fxSoundSlider").value = 0.3f;
+            volume.Get<Slider>("_musicSlider").value = 0.2f;
+            Assert.Equal((0.2f, 0.3f), (settings.MusicVolume, settings.SoundVolume));
+
+            Click(language.Get<Button>("_english"));
+            Assert.Equal("Hello", label.text);
+            Click(language.Get<Button>("_russian"));
+            Assert.Equal("Привет", label.text);
+            Assert.True(language.Get<GameObject>("_russianIndicator").activeSelf);
+
+            quality.Get<Slider>("_slider").value = 3;
+            Assert.Equal(3, QualitySettings.GetQualityLevel());
+        }
+    }
+}
