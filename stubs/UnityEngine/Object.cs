@@ -50,13 +50,6 @@ namespace UnityEngine
             PlayerLoop.PendingDestroys.Add(obj);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (!obj) return;
-            obj.destroyPending = true;
-            PlayerLoop.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;

@@ -19,6 +19,8 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         internal SceneData data;
+
+        public string name => data?.name;
     }
 
     public class SceneManager
@@ -27,6 +29,9 @@ namespace UnityEngine.SceneManagement
         internal static SceneData ActiveSceneData;
         private static SceneData dontDestroyScene;
         private static readonly List<(string name, LoadSceneMode mode, AsyncOperation operation)> Requests = new List<(string, LoadSceneMode, AsyncOperation)>();
+
+        // The player starts with one empty scene loaded, as the host's first scene.
+        static SceneManager() => Reset();
 
         internal static SceneData DontDestroyScene
         {
@@ -40,6 +45,9 @@ namespace UnityEngine.SceneManagement
                 return dontDestroyScene;
             }
         }
+
+        // For the host: the scene that the last single-mode load made active.
+        public static Scene GetActiveScene() => new Scene { data = ActiveSceneData };
 
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
 

@@ -18,7 +18,7 @@ namespace UnityEngine
 
         public Transform parent => parentValue;
 
-        public Transform root => parentValue == null ? this : parentValue.root;
+        internal Transform root => parentValue == null ? this : parentValue.root;
 
         public Vector3 localPosition
         {
@@ -58,9 +58,9 @@ namespace UnityEngine
 
         public Vector3 up => rotation * Vector3.up;
 
-        public Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
+        internal Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
 
-        public Vector3 InverseTransformPoint(Vector3 point)
+        internal Vector3 InverseTransformPoint(Vector3 point)
         {
             var local = Quaternion.Inverse(rotation) * (point - position);
             var scale = lossyScale;

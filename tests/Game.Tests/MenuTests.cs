@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using GALMEZA.LanguageSystem;
@@ -14,7 +15,11 @@ using Synovik.Core.Props;
 using Synovik.Meta.Chests;
 using Synovik.Meta.Data;
 using Synovik.Meta.Economics;
+using Synovik.Meta;
 using Synovik.Meta.Equipment;
+using Synovik.Meta.Tasks;
+using Synovik.Meta.Tasks.Achievements;
+using Synovik.Meta.Tasks.DayTasks;
 using TMPro;
 using UIC;
 using UILogic;
@@ -74,7 +79,7 @@ namespace Game.Tests
             else if (typeof(Component).IsAssignableFrom(type) && (type.Namespace.StartsWith("UnityEngine.UI") || type.Namespace == "TMPro"
                      || type == typeof(CanvasGroup) || type == typeof(RectTransform) || type == typeof(ParticleSystem)))
                 value = typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(Child(parent, field.Name).gameObject, null);
-            else if (typeof(UnityEventBase).IsAssignableFrom(type) || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
+            else if (typeof(UnityEventBase).IsAssignableFrom(type) || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
                 value = Activator.CreateInstance(type);
             else if (depth > 0 && type.IsDefined(typeof(SerializableAttribute)) && !type.IsPrimitive && !type.IsEnum && !typeof(UnityEngine.Object).IsAssignableFrom(type)
                      && (type.IsValueType || type.GetConstructor(Type.EmptyTypes) != null) && type.Namespace != "System" && type.Namespace != "UnityEngine")
@@ -106,7 +111,7 @@ namespace Game.Tests
         // The core inits its screens in Awake and shows screen 0 at Start (the first frame).
         private static UICore Core(params UIScreen[] screens)
         {
-            var core = SceneKit.Add<UICore>("core").Set("_screens", screens).Set("_groupElements", new ScreenGroupElement[0]);
+            var core = SceneKit.Add<UICore>("core").Set("_screens", screens).Set("_defaultScreen", screens[0]).Set("_groupElements", new ScreenGroupElement[0]);
             core.gameObject.SetActive(true);
             EngineHost.RunFrame();
             return core;
@@ -148,16 +153,28 @@ namespace Game.Tests
             var go = runner.gameObject;
             go.transform.position = new Vector3(0, 0, 1);
             var animator = go.AddComponent<Animator>();
+            var skinInfo = Item(100, EquipmentInfo.EquipmentType.Skin, 0, Currency.CurrencyType.Coin);
+            Player.EquipmentData.AddEquipment(skinInfo);
+            skinInfo.Equipment.Equip(true);
+            var skin = Fill(new GameObject("Skin").AddComponent<Skin>()).Set("skinData", skinInfo).Set("skinAnimator", animator);
+            skin.Set("skinRenderer", skin.gameObject.AddComponent<MeshRenderer>());
+            skin.transform.SetParent(go.transform, false);
             runner.Set("characterController", go.AddComponent<CharacterController>()).Set("attachedCollider", go.AddComponent<CapsuleCollider>())
                 .Set("characterPlayerController", Fill(go.AddComponent<CharacterPlayerController>()).Set("character", runner))
                 .Set("runnerAnimationController", Fill(go.AddComponent<RunnerAnimationController>()).Set("runner", runner).Set("animator", animator))
                 .Set("weaponAimer", Fill(go.AddComponent<WeaponAimer>()).Set("baseRunner", runner))
                 .Set("coinMagnet", Fill(go.AddComponent<RunnerCoinMagnet>()).Set("baseCharacter", runner))
                 .Set("runnerEffects", Fill(go.AddComponent<RunnerEffects>()).Set("baseCharacter", runner))
-                .Set("defaultNumberOfLives", 3).Set("runningSpeed", 10f).Set("groundLayerMask", (LayerMask)(1 << 8));
+                .Set("skins", new List<Skin> { skin }).Set("defaultNumberOfLives", 3).Set("runningSpeed", 10f).Set("groundLayerMask", (LayerMask)(1 << 8));
             foreach (Component component in new Component[] { world, cast, doors, camera, runner, manager })
                 component.gameObject.SetActive(true);
             return runner;
+        }
+
+        private static void Die(RunnerCharacter runner)
+        {
+            runner.TakeDamage(RunnerCharacter.DamageType.Deadly, true);
+            EngineHost.RunFor(0.2f); // the death screen's delay
         }
 
         private static Reward Gold(int gold, int id = 0) => new Reward(null, gold, 0, null, Reward.RewardType.Gold).Set("_id", id);
@@ -186,7 +203,7 @@ namespace Game.Tests
             var shop = MakeShop();
             shop.AllInGameWeapons.Add(sword);
             shop.AllInGameSkins.Add(skin);
-            shop.Get<System.Collections.Generic.List<Booster>>("boosters").Add(booster);
+            shop.Get<List<Booster>>("boosters").Add(booster);
             shop.DiamondsForGoldDeals.AddRange(new[] { cheap, dear });
 
             var screen = Screen();
@@ -274,9 +291,9 @@ namespace Game.Tests
         {
             Player.Diamonds = 100;
             var shop = MakeShop();
-            var entries = new System.Collections.Generic.List<Synovik.Meta.RewardEntry> { new Synovik.Meta.RewardEntry().Set("reward", Gold(50, 2)).Set("probability", 1f) };
-            shop.Lottery.Set("rewards", new System.Collections.Generic.List<Synovik.Meta.RangeRewardEntry> { new Synovik.Meta.RangeRewardEntry().Set("rewardEntries", entries).Set("maxSpin", 100) })
-                .Set("cleanRewardCounTypes", new System.Collections.Generic.List<Reward.RewardType>()).Set("diamondRollPrice", 30);
+            var entries = new List<Synovik.Meta.RewardEntry> { new Synovik.Meta.RewardEntry().Set("reward", Gold(50, 2)).Set("probability", 1f) };
+            shop.Lottery.Set("rewards", new List<Synovik.Meta.RangeRewardEntry> { new Synovik.Meta.RangeRewardEntry().Set("rewardEntries", entries).Set("maxSpin", 100) })
+                .Set("cleanRewardCounTypes", new List<Reward.RewardType>()).Set("diamondRollPrice", 30);
             var screen = Screen();
             var wheel = Ext<FortuneWheel>(screen).Set("_accelerationTime", 0.1f).Set("_decelerationTime", 0.1f)
                 .Set("_highlighters", Enumerable.Range(0, 6).Select(i => new GameObject("highlight")).ToArray()).Set("_tryUrLuck", new LanguageData());
@@ -332,7 +349,7 @@ namespace Game.Tests
         public void DailyReward_PaysTodaysRewardOnce_OnlyWithTheDaysPiecesCollected()
         {
             var shop = MakeShop();
-            shop.DailyRewards.Set("dailyRewards", new System.Collections.Generic.List<Reward> { Gold(100), Gold(200) }).Set("dailyPrizeAmount", 2);
+            shop.DailyRewards.Set("dailyRewards", new List<Reward> { Gold(100), Gold(200) }).Set("dailyPrizeAmount", 2);
             var screen = Screen();
             var days = Enumerable.Range(0, 2).Select(i => Active(Fill(SceneKit.Add<DefaultNamespace.DailyReward.DayliRewardContainer>("day")))).ToArray();
             var daily = Ext<DefaultNamespace.DailyReward.DailyRewardController>(screen).Set("_containers", days);
@@ -347,6 +364,140 @@ namespace Game.Tests
             Click(days[0].Get<Button>("_collect"));
             Assert.Equal(100, Player.Gold);
         }
+
+        [Fact]
+        public void StartButton_OpensPlayModeAndStartsTheRun_OrTheTutorialBeforeItIsPassed()
+        {
+            Player.TutorialPassed = true;
+            var runner = RunScene();
+            UIScreen main = Screen("main"), playmode = Screen("playmode"), tutorial = Screen("tutorial");
+            var starter = Ext<UIGameStarter>(main).Set("_playmode", playmode).Set("_tutorial", tutorial);
+            var core = Core(main, playmode, tutorial);
+
+            Click(starter.Get<Button>("_startButton"));
+            Assert.Same(playmode, core.CurrentScreen);
+            EngineHost.RunFor(0.3f);
+            Assert.True(runner.IsRunning);
+
+            GameManager.StopGame();
+            core.ResetStack();
+            Player.TutorialPassed = false;
+            Click(starter.Get<Button>("_startButton"));
+            Assert.Same(tutorial, core.CurrentScreen);
+            Assert.True(GameManager.IsInGame);
+        }
+
+        [Fact]
+        public void PauseStopsTime_DefeatOffersRevives_ItsCountdownEndsInResultsWithRecordAndDoubleUp()
+        {
+            Player.TutorialPassed = true;
+            Player.Rating = 20;
+            Player.Diamonds = 5; // one revive
+            var runner = RunScene();
+            var main = Screen("main");
+            Core(main);
+            // The results sit on a core of their own, beside the main menu's and the play mode's.
+            UIScreen empty = Screen("empty"), results = Screen("results"), record = Screen("record");
+            var indicator = Ext<UILogic.Rewards.RewardIdicator>(results);
+            var high = Ext<UILogic.Rewards.HighScoreIndicator>(record).Set("_idicator", indicator);
+            indicator.Set("_hs", high);
+            indicator.Get<Button>("_doubleUp").gameObject.AddComponent<UILogic.Rewards.UIRewardDoubleUpBtn>().Set("_controller", indicator);
+            var resultsCore = Core(empty, results, record);
+            UIScreen game = Screen("game"), pause = Screen("pause"), defeat = Screen("defeat");
+            var caller = Ext<Synovik.UI.UILogic.UIPMRewardCaller>(game).Set("_indicator", indicator);
+            var pauseButton = Ext<Synovik.UI.UILogic.UIPlayModePauseButton>(game).Set("_defeatScreen", defeat)
+                .Set("_transition", new UITransitionEntry(Active(SceneKit.Add<Button>("pause"))).Set("_destination", pause));
+            Ext<UIPlayModePauseNav>(pause).Set("_mainScreen", main).Set("_rewardCaller", caller);
+            var box = Ext<Synovik.UI.UILogic.UIDefeatBoxController>(defeat).Set("_time", 1f).Set("_steps", 4).Set("_main", main).Set("_rewardCaller", caller);
+            box.Get<Button>("_adRestart").gameObject.AddComponent<Synovik.UI.UILogic.UIRebornForAdButton>().Set("_controller", box);
+            var playCore = Core(game, pause, defeat);
+            GameManager.StartGame();
+            EngineHost.RunFor(0.3f);
+            for (int i = 0; i < 3; i++) GameManager.GameStatistics.CoinCollected();
+            GameManager.GameStatistics.DiamondCollected();
+
+            Click(pauseButton.Get<UITransitionEntry>("_transition").Button);
+            Assert.Same(pause, playCore.CurrentScreen);
+            Assert.Equal(0f, Time.timeScale);
+            playCore.Back();
+            Assert.Equal(1f, Time.timeScale);
+
+            Die(runner);
+            Assert.Same(defeat, playCore.CurrentScreen);
+            Assert.True(box.Get<Button>("_restart").interactable);
+            Click(box.Get<Button>("_adRestart"));
+            Assert.Same(game, playCore.CurrentScreen);
+            Assert.False(GameManager.IsPaused);
+            EngineHost.RunFor(0.1f); // running again
+
+            Die(runner);
+            Assert.False(box.Get<Button>("_adRestart").interactable); // once a run
+            Click(box.Get<Button>("_restart"));
+            Assert.Equal(0, Player.Diamonds);
+            Assert.Same(game, playCore.CurrentScreen);
+            EngineHost.RunFor(0.1f);
+
+            Die(runner);
+            Assert.Same(defeat, playCore.CurrentScreen);
+            Assert.False(box.Get<Button>("_restart").interactable); // the next revive costs 10
+            EngineHost.RunFor(1.5f); // the countdown ends
+            Assert.Same(record, resultsCore.CurrentScreen);
+            Assert.Equal("30", high.Get<TextMeshProUGUI>("_amount").text);
+            Assert.Equal((3, 1, 30), (Player.Gold, Player.Diamonds, Player.Rating));
+            resultsCore.Back();
+            Assert.Equal("x 3", indicator.Get<TextMeshProUGUI>("_goldText").text);
+            Assert.Equal("x 1", indicator.Get<UILogic.Rewards.RewardIndicatorEntry>("_diamonds").Text.text);
+            Click(indicator.Get<Button>("_doubleUp"));
+            Assert.Equal((6, 2), (Player.Gold, Player.Diamonds));
+            Assert.Equal("x 6", indicator.Get<TextMeshProUGUI>("_goldText").text);
+        }
+
+        [Fact]
+        public void TasksAchievementsAndEvents_ListTheirEntries_CollectPaysAReachedLevel_AndTheEventPrizeIsShown()
+        {
+            var coinTask = Task<DayTaskInfo>(1, 5, 10);
+            var eventTask = Task<DayTaskInfo>(2, 5, 20).Set("isEventTask", true).Set("eventID", 1);
+            var achievement = Task<AchievementInfo>(3, 5, 3).Set("perLevelData", new[] { Level(5, 3), Level(50, 30) });
+            Active(SceneKit.Add<MetaEntityManager>("meta").Set("achievements", new List<AchievementInfo> { achievement })
+                .Set("dayTasks", new List<DayTaskInfo> { coinTask, Task<DayTaskInfo>(4, 100, 50), eventTask })
+                .Set("equipments", new List<EquipmentInfo>()).Set("boosters", new List<Booster>())).Initialize();
+            ManagerSingleton<TasksDataManager>.Instance = new TasksDataManager();
+            UIScreen tasks = Screen("tasks"), achievements = Screen("achievements"), events = Screen("events"), results = Screen("results");
+            var taskList = Ext<UITasksController>(tasks).Set("_container", Prefab<UITaskContainer>("task"));
+            var achievementList = Ext<UIAchievementsController>(achievements).Set("_container", Prefab<UIAchievementsContainer>("achievement"));
+            var eventList = Ext<UILogic.Events.UIEventsController>(events).Set("_container", Prefab<UILogic.Events.UIEventsContainer>("event"));
+            var indicator = Ext<UILogic.Rewards.RewardIdicator>(results);
+            var eventPrize = Ext<UILogic.Events.UIEventRewardController>(events).Set("_reward", Gold(300)).Set("_rewardIdicator", indicator);
+            var core = Core(tasks, achievements, events, results);
+            ManagerSingleton<StatisticsDataManager>.Instance.CoinsCollected = 5;
+
+            var taskRows = taskList.Get<List<UITaskContainer>>("_containers");
+            Assert.Equal(2, taskRows.Count);
+            Click(taskRows.Single(row => row.Get<DayTask>("_dayTask").DayTaskData == coinTask).Get<Button>("_collectReward"));
+            Assert.Equal(10, Player.Gold);
+
+            achievements.ShowSelf();
+            var achievementRow = achievementList.Get<List<UIAchievementsContainer>>("_containers").Single();
+            Click(achievementRow.Get<Button>("_collectReward"));
+            Click(achievementRow.Get<Button>("_collectReward")); // the next level is not reached
+            Assert.Equal(3, Player.Diamonds);
+
+            events.ShowSelf();
+            Click(eventList.Get<List<UILogic.Events.UIEventsContainer>>("_containers").Single().Get<Button>("_collectReward"));
+            Assert.Equal(30, Player.Gold);
+            Click(eventPrize.Get<Button>("_collect"));
+            Click(eventPrize.Get<Button>("_collect")); // once an event
+            Assert.Equal(330, Player.Gold);
+            Assert.Same(results, core.CurrentScreen);
+            Assert.Equal("x 300", indicator.Get<TextMeshProUGUI>("_goldText").text);
+        }
+
+        private static TaskLevelData Level(int target, int prize) => new TaskLevelData().Set("target", target).Set("prize", prize);
+
+        // A coin-collecting task of one level, paying gold (achievements pay diamonds).
+        private static T Task<T>(int id, int target, int prize) where T : TaskInfo
+            => ScriptableObject.CreateInstance<T>().Set("taskID", id).Set("taskType", TaskInfo.TaskType.CoinsCollected).Set("perLevelData", new[] { Level(target, prize) })
+                .Set("_name", new LanguageData()).Set("description", new LanguageData());
 
         [Fact]
         public void Settings_SlidersSetSavedVolumes_LanguageButtonsSwitchTexts_QualitySliderSetsLevel()

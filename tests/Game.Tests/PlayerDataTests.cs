@@ -30,7 +30,7 @@ namespace Game.Tests
 
         public PlayerDataTests()
         {
-            DropManagers();
+            SceneKit.DropManagers();
             Achievement.AchievementCompleted = null;
             LanguageManager.CurrentLanguage = LanguageEnum.Russian;
 
@@ -56,15 +56,6 @@ namespace Game.Tests
         private static ShopDataManager ShopData => ManagerSingleton<ShopDataManager>.Instance;
 
         // A new process: no live managers until something asks for them.
-        private static void DropManagers()
-        {
-            ManagerSingleton<PlayerDataManager>.Instance = null;
-            ManagerSingleton<StatisticsDataManager>.Instance = null;
-            ManagerSingleton<TasksDataManager>.Instance = null;
-            ManagerSingleton<SettingsManager>.Instance = null;
-            ManagerSingleton<UIDataManager>.Instance = null;
-            ManagerSingleton<ShopDataManager>.Instance = null;
-        }
 
         private static EquipmentInfo Item(int id, EquipmentInfo.EquipmentType type, CurrencyType currency, int cost, bool owned)
         {
@@ -106,7 +97,7 @@ namespace Game.Tests
             SettingsManager.Instance.CurrentLanguage = LanguageEnum.English;
 
             SaveManager.Save();
-            DropManagers();
+            SceneKit.DropManagers();
             LanguageManager.CurrentLanguage = LanguageEnum.Russian;
             SaveManager.Load();
             Assert.Equal(600, Player.Gold);
@@ -143,7 +134,7 @@ namespace Game.Tests
         {
             Stats.ZombiesKilled = 4;
             SaveManager.Save();
-            DropManagers();
+            SceneKit.DropManagers();
             SaveManager.Load();
             var completed = new List<Achievement>();
             Achievement.AchievementCompleted += completed.Add;
