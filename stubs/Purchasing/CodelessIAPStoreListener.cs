@@ -4,7 +4,7 @@ namespace UnityEngine.Purchasing
     public class CodelessIAPStoreListener
     {
         // Stand-in only: whether the game started purchasing.
-        public static bool IsInitialized { get; private set; }
+        public static bool IsInitialized { get; internal set; }
 
         public static void InitializeCodelessPurchasingOnLoad()
         {

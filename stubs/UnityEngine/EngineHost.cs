@@ -28,6 +28,7 @@ namespace UnityEngine
             QualitySettings.level = 0;
             Application.targetFrameRate = -1;
             Physics.ResetState();
+            Purchasing.CodelessIAPStoreListener.IsInitialized = false;
         }
 
         public static void RunFrame(float deltaTime = 1f / 60f) => PlayerLoop.Frame(deltaTime);

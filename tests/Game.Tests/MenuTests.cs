@@ -156,9 +156,8 @@ namespace Game.Tests
             var skinInfo = Item(100, EquipmentInfo.EquipmentType.Skin, 0, Currency.CurrencyType.Coin);
             Player.EquipmentData.AddEquipment(skinInfo);
             skinInfo.Equipment.Equip(true);
-            var skin = Fill(new GameObject("Skin").AddComponent<Skin>()).Set("skinData", skinInfo).Set("skinAnimator", animator);
+            var skin = Fill(SceneKit.Add<Skin>("Skin", go.transform)).Set("skinData", skinInfo).Set("skinAnimator", animator);
             skin.Set("skinRenderer", skin.gameObject.AddComponent<MeshRenderer>());
-            skin.transform.SetParent(go.transform, false);
             runner.Set("characterController", go.AddComponent<CharacterController>()).Set("attachedCollider", go.AddComponent<CapsuleCollider>())
                 .Set("characterPlayerController", Fill(go.AddComponent<CharacterPlayerController>()).Set("character", runner))
                 .Set("runnerAnimationController", Fill(go.AddComponent<RunnerAnimationController>()).Set("runner", runner).Set("animator", animator))
@@ -178,6 +177,13 @@ namespace Game.Tests
         }
 
         private static Reward Gold(int gold, int id = 0) => new Reward(null, gold, 0, null, Reward.RewardType.Gold).Set("_id", id);
+
+        private static TaskLevelData Level(int target, int prize) => new TaskLevelData().Set("target", target).Set("prize", prize);
+
+        // A coin-collecting task of one level, paying gold (achievements pay diamonds).
+        private static T Task<T>(int id, int target, int prize) where T : TaskInfo
+            => ScriptableObject.CreateInstance<T>().Set("taskID", id).Set("taskType", TaskInfo.TaskType.CoinsCollected).Set("perLevelData", new[] { Level(target, prize) })
+                .Set("_name", new LanguageData()).Set("description", new LanguageData());
 
         private static void Click(Button button) => button.onClick.Invoke();
 
@@ -223,17 +229,18 @@ namespace Game.Tests
             Assert.True(skin.HasBeenBought);
             Assert.Equal(10, Player.Diamonds);
 
-            Click(UnityEngine.Object.FindObjectOfType<UIShopBoostersContainer>().Get<Button>("_buy"));
-            Assert.Equal(1, Player.BoosterData.BoosterCount(7));
-            Assert.Equal(200, Player.Gold);
+            var boosterBuy = UnityEngine.Object.FindObjectOfType<UIShopBoostersContainer>().Get<Button>("_buy");
+            var boosterFailed = Counter(boosters.OnBoosterPurchaseFailed);
+            for (int i = 0; i < 4; i++) Click(boosterBuy); // the fourth finds no gold left
+            Assert.Equal((3, 0, 1), (Player.BoosterData.BoosterCount(7), Player.Gold, boosterFailed()));
 
             var containers = deals.Get<UIShopCurrencyContainer[]>("_containers");
             var cantBuy = Counter(containers[1].Get<UnityEvent>("_onCantBuy"));
             Click(containers[0].Get<Button>("_button"));
-            Assert.Equal((0, 1200), (Player.Diamonds, Player.Gold));
+            Assert.Equal((0, 1000), (Player.Diamonds, Player.Gold));
             Click(containers[1].Get<Button>("_button"));
             Assert.Equal(1, cantBuy());
-            Assert.Equal((0, 1200), (Player.Diamonds, Player.Gold));
+            Assert.Equal((0, 1000), (Player.Diamonds, Player.Gold));
         }
             [Fact]
         public void Inventory_SelectingPreviews_ButtonBuysAndEquips_OrFiresFailedEvent()
@@ -492,12 +499,17 @@ namespace Game.Tests
             Assert.Equal("x 300", indicator.Get<TextMeshProUGUI>("_goldText").text);
         }
 
-        private static TaskLevelData Level(int target, int prize) => new TaskLevelData().Set("target", target).Set("prize", prize);
+        [Fact]
+        public void Results_WithNothingEarnedAndNoRecord_GoBackToTheDefaultScreen()
+        {
+            UIScreen empty = Screen("empty"), results = Screen("results");
+            var indicator = Ext<UILogic.Rewards.RewardIdicator>(results);
+            var core = Core(empty, results);
 
-        // A coin-collecting task of one level, paying gold (achievements pay diamonds).
-        private static T Task<T>(int id, int target, int prize) where T : TaskInfo
-            => ScriptableObject.CreateInstance<T>().Set("taskID", id).Set("taskType", TaskInfo.TaskType.CoinsCollected).Set("perLevelData", new[] { Level(target, prize) })
-                .Set("_name", new LanguageData()).Set("description", new LanguageData());
+            indicator.RegisterReward(0, 0);
+            results.ShowSelf();
+            Assert.Same(empty, core.CurrentScreen);
+        }
 
         [Fact]
         public void Settings_SlidersSetSavedVolumes_LanguageButtonsSwitchTexts_QualitySliderSetsLevel()
