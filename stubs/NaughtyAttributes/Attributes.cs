@@ -3,17 +3,10 @@ using System;
 
 namespace NaughtyAttributes
 {
-    public enum EButtonEnableMode
-    {
-        Always,
-        Editor,
-        Playmode
-    }
-
     [AttributeUsage(AttributeTargets.Method)]
     public class ButtonAttribute : Attribute
     {
-        public ButtonAttribute(string text = null, EButtonEnableMode enabledMode = EButtonEnableMode.Always)
+        public ButtonAttribute(string text = null)
         {
         }
     }

@@ -32,11 +32,8 @@ namespace UnityEngine.Purchasing
 
         public ProductDefinition(string id, params PayoutDefinition[] payouts)
         {
-            this.id = id;
             payoutList = payouts;
         }
-
-        public string id { get; }
 
         public IEnumerable<PayoutDefinition> payouts => payoutList;
 

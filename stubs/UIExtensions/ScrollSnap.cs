@@ -18,7 +18,6 @@ namespace UnityEngine.UI.Extensions
         public SelectionPageChangedEvent OnSelectionPageChangedEvent
         {
             get => m_OnSelectionPageChangedEvent;
-            set => m_OnSelectionPageChangedEvent = value;
         }
 
         public void ChangePage(int page)

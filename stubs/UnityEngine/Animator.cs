@@ -41,18 +41,14 @@ namespace UnityEngine
         public void ResetTrigger(string name) => ResetTrigger(StringToHash(name));
         public void ResetTrigger(int id) => Parameters[id] = false;
 
-        public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
         public void SetBool(int id, bool value) => Parameters[id] = value;
-        public bool GetBool(string name) => GetBool(StringToHash(name));
         public bool GetBool(int id) => Parameters.TryGetValue(id, out object value) && (bool)value;
 
         public void SetFloat(string name, float value) => SetFloat(StringToHash(name), value);
         public void SetFloat(int id, float value) => Parameters[id] = value;
-        public float GetFloat(string name) => GetFloat(StringToHash(name));
         public float GetFloat(int id) => Parameters.TryGetValue(id, out object value) ? (float)value : 0f;
 
         public void SetLayerWeight(int layerIndex, float weight) => LayerWeights[layerIndex] = weight;
-        public float GetLayerWeight(int layerIndex) => LayerWeights.TryGetValue(layerIndex, out float weight) ? weight : (layerIndex == 0 ? 1f : 0f);
 
         private Dictionary<int, object> Parameters => parameters ??= new Dictionary<int, object>();
         private Dictionary<int, float> LayerWeights => layerWeights ??= new Dictionary<int, float>();

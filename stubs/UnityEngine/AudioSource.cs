@@ -36,9 +36,6 @@ namespace UnityEngine
 
         public bool isPlaying { get; private set; }
 
-        // Stand-in only: the clip given to the last PlayOneShot call.
-        public AudioClip LastOneShot { get; private set; }
-
         public void Play()
         {
             isPlaying = true;
@@ -51,7 +48,6 @@ namespace UnityEngine
 
         public void PlayOneShot(AudioClip clip)
         {
-            LastOneShot = clip;
         }
     }
 }

@@ -4,9 +4,7 @@ namespace UnityEngine
     public enum CameraClearFlags
     {
         Skybox = 1,
-        Color = 2,
-        Depth = 3,
-        Nothing = 4
+        Color = 2
     }
 
     public sealed class Camera : Behaviour

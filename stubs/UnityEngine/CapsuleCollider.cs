@@ -14,23 +14,10 @@ namespace UnityEngine
             set => m_Center = value;
         }
 
-        public float radius
-        {
-            get => m_Radius;
-            set => m_Radius = value;
-        }
-
         public float height
         {
             get => m_Height;
             set => m_Height = value;
-        }
-
-        // 0, 1 or 2 for the local X, Y or Z axis.
-        public int direction
-        {
-            get => m_Direction;
-            set => m_Direction = value;
         }
 
         internal override void GetLocalBox(out Vector3 center, out Vector3 halfExtents)

@@ -15,12 +15,6 @@ namespace UnityEngine
             set => m_Center = value;
         }
 
-        public float radius
-        {
-            get => m_Radius;
-            set => m_Radius = value;
-        }
-
         public float height
         {
             get => m_Height;

@@ -5,11 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
@@ -19,7 +15,7 @@ namespace UnityEngine
         internal bool done;
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -59,7 +55,7 @@ namespace UnityEngine
         }
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         internal float progressValue;
         internal bool done;

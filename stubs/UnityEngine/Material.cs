@@ -9,28 +9,22 @@ namespace UnityEngine
 
         public Material(Shader shader)
         {
-            this.shader = shader;
         }
 
         public Material(Material source)
         {
-            shader = source.shader;
             name = source.name;
             properties = new Dictionary<int, object>(source.properties);
         }
-
-        public Shader shader { get; set; }
 
         public void SetColor(string name, Color value) => properties[Shader.PropertyToID(name)] = value;
         public Color GetColor(string name) => Get(Shader.PropertyToID(name), default(Color));
 
         public void SetFloat(string name, float value) => SetFloat(Shader.PropertyToID(name), value);
         public void SetFloat(int nameID, float value) => properties[nameID] = value;
-        public float GetFloat(string name) => GetFloat(Shader.PropertyToID(name));
         public float GetFloat(int nameID) => Get(nameID, 0f);
 
         public void SetTexture(int nameID, Texture value) => properties[nameID] = value;
-        public Texture GetTexture(int nameID) => Get<Texture>(nameID, null);
 
         private T Get<T>(int nameID, T fallback)
         {

@@ -5,19 +5,15 @@ namespace UnityEngine
     {
         [SerializeField] private bool textureSheetAnimationEnabled;
 
-        public bool isPlaying { get; private set; }
-
         // A handle onto this system, as in Unity: setting a member of a copy changes the system.
         public TextureSheetAnimationModule textureSheetAnimation => new TextureSheetAnimationModule(this);
 
         public void Play()
         {
-            isPlaying = true;
         }
 
         public void Stop()
         {
-            isPlaying = false;
         }
 
         public struct TextureSheetAnimationModule

@@ -58,8 +58,6 @@ namespace UnityEngine
             return FromBasis(r, u, f);
         }
 
-        public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
-
         // The rotation matrix whose columns are r, u, f, as a quaternion.
         private static Quaternion FromBasis(Vector3 r, Vector3 u, Vector3 f)
         {
@@ -115,7 +113,6 @@ namespace UnityEngine
                 }
                 return new Vector3(Wrap(ax), Wrap(ay), Wrap(az));
             }
-            set => this = Euler(value);
         }
 
         // Radians to degrees in [0, 360).

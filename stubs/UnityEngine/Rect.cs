@@ -11,8 +11,8 @@ namespace UnityEngine
         [SerializeField] private float m_Width;
         [SerializeField] private float m_Height;
 
-        public float width { get => m_Width; set => m_Width = value; }
-        public float height { get => m_Height; set => m_Height = value; }
+        public float width { get => m_Width; }
+        public float height { get => m_Height; }
 
         public void Set(float x, float y, float width, float height)
         {

@@ -14,8 +14,8 @@ namespace UnityEngine
             this.height = height;
         }
 
-        public int width { get; set; }
-        public int height { get; set; }
+        public int width { get; }
+        public int height { get; }
 
         public bool Create()
         {

@@ -6,16 +6,9 @@ namespace UnityEngine
     public class Renderer : Component
     {
         [SerializeField] private Material[] m_Materials = new Material[0];
-        [SerializeField] private bool m_Enabled = true;
 
         // The copies this renderer made of shared materials (reading material/materials makes them).
         [System.NonSerialized] private HashSet<Material> instances;
-
-        public bool enabled
-        {
-            get => m_Enabled;
-            set => m_Enabled = value;
-        }
 
         public Material sharedMaterial
         {
@@ -25,12 +18,6 @@ namespace UnityEngine
                 if (m_Materials.Length == 0) m_Materials = new Material[1];
                 m_Materials[0] = value;
             }
-        }
-
-        public Material[] sharedMaterials
-        {
-            get => (Material[])m_Materials.Clone();
-            set => m_Materials = (Material[])value.Clone();
         }
 
         public Material material
@@ -46,7 +33,6 @@ namespace UnityEngine
                 for (int i = 0; i < m_Materials.Length; i++) Instance(i);
                 return (Material[])m_Materials.Clone();
             }
-            set => m_Materials = (Material[])value.Clone();
         }
 
         private Material Instance(int index)

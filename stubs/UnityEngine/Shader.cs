@@ -25,10 +25,5 @@ namespace UnityEngine
         {
             globalFloats[PropertyToID(name)] = value;
         }
-
-        public static float GetGlobalFloat(string name)
-        {
-            return globalFloats.TryGetValue(PropertyToID(name), out float value) ? value : 0f;
-        }
     }
 }

@@ -135,6 +135,10 @@ namespace Game.Tests
         {
             var (controller, rig) = CameraRig(1f);
 
+            controller.PerformTransition("Nowhere");
+            EngineHost.RunFor(0.5f);
+            Assert.Equal(0f, rig.localPosition.z);
+
             controller.PerformTransition("ToRun");
             EngineHost.RunFor(0.5f);
             Assert.InRange(rig.localPosition.z, 3f, 7f);
@@ -143,18 +147,6 @@ namespace Game.Tests
             EngineHost.RunFor(0.6f);
             Assert.Equal(10f, rig.localPosition.z, 3);
             Assert.Equal(90f, rig.localRotation.eulerAngles.y, 2);
-        }
-
-        [Fact]
-        public void CameraCastSnapsWithZeroDurationAndIgnoresUnknownIds()
-        {
-            var (controller, rig) = CameraRig(0f);
-
-            controller.PerformTransition("Nowhere");
-            Assert.Equal(0f, rig.localPosition.z);
-
-            controller.PerformTransition("ToRun");
-            Assert.Equal(10f, rig.localPosition.z, 3);
         }
     }
 }

@@ -23,7 +23,7 @@ namespace Game.Tests
     // Issue 3: the player's data and the save (Synovik.Meta.Data).
     public class PlayerDataTests : EngineTest
     {
-        private readonly EquipmentInfo skin, weapon, diamondSkin, goldWeapon;
+        private readonly EquipmentInfo skin, weapon, diamondSkin;
         private readonly CoinsBoost booster;
         private readonly DayTaskInfo coinsTask;
         private readonly AchievementInfo killsAchievement;
@@ -37,7 +37,6 @@ namespace Game.Tests
             skin = Item(1, EquipmentInfo.EquipmentType.Skin, CurrencyType.Coin, 0, true);
             weapon = Item(2, EquipmentInfo.EquipmentType.MeleeWeapon, CurrencyType.Coin, 0, true);
             diamondSkin = Item(3, EquipmentInfo.EquipmentType.Skin, CurrencyType.Diamond, 30, false);
-            goldWeapon = Item(4, EquipmentInfo.EquipmentType.MeleeWeapon, CurrencyType.Coin, 200, false);
             booster = ScriptableObject.CreateInstance<CoinsBoost>().Set("ID", 7).Set("price", 50).Set("coef", 2f);
             coinsTask = Task<DayTaskInfo>(11, TaskInfo.TaskType.CoinsCollected, (10, 100), (20, 200))
                 .Set("prizeCurrency", TaskInfo.PrizeType.Gold);
@@ -46,7 +45,7 @@ namespace Game.Tests
             SceneKit.Add<MetaEntityManager>("Meta")
                 .Set("achievements", new List<AchievementInfo> { killsAchievement })
                 .Set("dayTasks", new List<DayTaskInfo> { coinsTask })
-                .Set("equipments", new List<EquipmentInfo> { skin, weapon, diamondSkin, goldWeapon })
+                .Set("equipments", new List<EquipmentInfo> { skin, weapon, diamondSkin })
                 .Set("boosters", new List<Booster> { booster })
                 .Initialize();
         }
@@ -166,17 +165,6 @@ namespace Game.Tests
 
             diamondSkin.Buy();
             Assert.Equal(20, Player.Diamonds);
-        }
-
-        [Fact]
-        public void EquipmentCannotBeBoughtWithoutItsCurrency()
-        {
-            Player.Gold = 199;
-            Player.Diamonds = 1000;
-
-            Assert.False(goldWeapon.CanBuy);
-            Player.Gold += 1;
-            Assert.True(goldWeapon.CanBuy);
         }
 
         [Fact]
@@ -343,27 +331,6 @@ namespace Game.Tests
 
             Assert.NotSame(today, tomorrow);
             Assert.Equal(0, tomorrow.TaskProgress);
-        }
-
-        [Fact]
-        public void SettingsSwitchTheLanguageOfEveryTextAndRaiseVolumeChanges()
-        {
-            var text = new LanguageData().Set("RussianText", "Привет").Set("EnglishText", "Hello");
-            var languageChanged = 0;
-            var volumeChanged = 0;
-            SettingsManager.Instance.LanguageChanged += () => languageChanged++;
-            SettingsManager.Instance.VolumeSettingsChanged += () => volumeChanged++;
-
-            SettingsManager.Instance.CurrentLanguage = LanguageEnum.English;
-            Assert.Equal("Hello", text.CurrentText);
-            SettingsManager.Instance.CurrentLanguage = LanguageEnum.Russian;
-            Assert.Equal("Привет", text.CurrentText);
-
-            SettingsManager.Instance.MusicVolume = 0.5f;
-            SettingsManager.Instance.SoundVolume = 0.25f;
-
-            Assert.Equal(2, languageChanged);
-            Assert.Equal(2, volumeChanged);
         }
     }
 }

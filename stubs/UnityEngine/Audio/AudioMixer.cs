@@ -12,12 +12,6 @@ namespace UnityEngine.Audio
             (parameters ??= new Dictionary<string, float>())[name] = value;
             return true;
         }
-
-        public bool GetFloat(string name, out float value)
-        {
-            value = 0f;
-            return parameters != null && parameters.TryGetValue(name, out value);
-        }
     }
 
     public class AudioMixerGroup : Object

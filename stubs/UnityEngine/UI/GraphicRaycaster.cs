@@ -18,7 +18,6 @@ namespace UnityEngine.UI
         public RectOffset padding
         {
             get => m_Padding;
-            set => m_Padding = value;
         }
     }
 }

@@ -13,19 +13,8 @@ namespace UnityEngine.UI
 
         [SerializeField] private float m_MinValue = 0f;
         [SerializeField] private float m_MaxValue = 1f;
-        [SerializeField] private bool m_WholeNumbers;
         [SerializeField] private float m_Value;
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
-
-        public float minValue
-        {
-            get => m_MinValue;
-            set
-            {
-                m_MinValue = value;
-                Set(m_Value);
-            }
-        }
 
         public float maxValue
         {
@@ -33,16 +22,6 @@ namespace UnityEngine.UI
             set
             {
                 m_MaxValue = value;
-                Set(m_Value);
-            }
-        }
-
-        public bool wholeNumbers
-        {
-            get => m_WholeNumbers;
-            set
-            {
-                m_WholeNumbers = value;
                 Set(m_Value);
             }
         }
@@ -62,13 +41,11 @@ namespace UnityEngine.UI
         public SliderEvent onValueChanged
         {
             get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
         }
 
         private void Set(float input)
         {
             float next = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-            if (m_WholeNumbers) next = (float)Math.Round(next);
             if (next == m_Value) return;
             m_Value = next;
             m_OnValueChanged.Invoke(next);

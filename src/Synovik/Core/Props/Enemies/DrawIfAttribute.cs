@@ -8,11 +8,6 @@ namespace Synovik.Core.Props.Enemies
     /// </summary>
     public class DrawIfAttribute : PropertyAttribute
     {
-        public bool IsConditionUsed { get; }
-        public string ComparedPropertyName { get; }
-        public object ComparedValue { get; }
-        public DisablingType DisablingType { get; }
-
         public DrawIfAttribute(string comparedPropertyName, object comparedValue, DisablingType disablingType = DisablingType.ReadOnly)
             : this(true, comparedPropertyName, comparedValue, disablingType)
         {
@@ -23,10 +18,6 @@ namespace Synovik.Core.Props.Enemies
         /// </summary>
         public DrawIfAttribute(bool isConditionUsed, string comparedPropertyName, object comparedValue, DisablingType disablingType = DisablingType.ReadOnly)
         {
-            IsConditionUsed = isConditionUsed;
-            ComparedPropertyName = comparedPropertyName;
-            ComparedValue = comparedValue;
-            DisablingType = disablingType;
         }
     }
 }
