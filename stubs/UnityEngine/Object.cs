@@ -59,12 +59,7 @@ namespace UnityEngine
             root.sceneData = SceneManagement.SceneManager.DontDestroyScene;
         }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (var component in PlayerLoop.ActiveComponents())
-                if (component is T found) return found;
-            return null;
-        }
+        public static T FindObjectOfType<T>() where T : Object => FindObjectOfType(typeof(T)) as T;
 
         public static Object FindObjectOfType(Type type)
         {

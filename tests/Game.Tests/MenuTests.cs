@@ -55,55 +55,11 @@ namespace Game.Tests
 
         // ---- builders ------------------------------------------------------------------------
 
-        // What the scene holds in the serialized fields a test leaves empty: a fresh object for each
-        // UI control, object and event, empty strings, arrays, lists and curves, and new plain values.
-        private static T Fill<T>(T target) where T : class
-        {
-            for (var type = target.GetType(); type.Assembly != typeof(GameObject).Assembly; type = type.BaseType)
-                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    FillField(target, field, (target as Component)?.transform, 2);
-            return target;
-        }
-
-        private static void FillField(object owner, FieldInfo field, Transform parent, int depth)
-        {
-            var type = field.FieldType;
-            if (!(field.IsPublic || field.IsDefined(typeof(SerializeField))) || field.IsInitOnly || (field.GetValue(owner) != null && !type.IsValueType)) return;
-            object value = null;
-            if (type == typeof(string)) value = "";
-            else if (type.IsArray) value = Array.CreateInstance(type.GetElementType(), 0);
-            else if (type == typeof(AnimationCurve)) value = new AnimationCurve();
-            else if (type == typeof(GameObject)) value = Child(parent, field.Name).gameObject;
-            else if (type == typeof(Transform)) value = Child(parent, field.Name);
-            else if (type == typeof(Material)) value = new Material((Shader)null);
-            else if (typeof(Component).IsAssignableFrom(type) && (type.Namespace.StartsWith("UnityEngine.UI") || type.Namespace == "TMPro"
-                     || type == typeof(CanvasGroup) || type == typeof(RectTransform) || type == typeof(ParticleSystem)))
-                value = typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(Child(parent, field.Name).gameObject, null);
-            else if (typeof(UnityEventBase).IsAssignableFrom(type) || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-                value = Activator.CreateInstance(type);
-            else if (depth > 0 && type.IsDefined(typeof(SerializableAttribute)) && !type.IsPrimitive && !type.IsEnum && !typeof(UnityEngine.Object).IsAssignableFrom(type)
-                     && (type.IsValueType || type.GetConstructor(Type.EmptyTypes) != null) && type.Namespace != "System" && type.Namespace != "UnityEngine")
-            {
-                value = field.GetValue(owner) ?? Activator.CreateInstance(type);
-                foreach (var inner in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                    FillField(value, inner, parent, depth - 1);
-            }
-            if (value != null) field.SetValue(owner, value);
-        }
-
-        private static Transform Child(Transform parent, string name)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent, false);
-            return go.transform;
-        }
-
-        // A screen with its extensions on its own (inactive) object.
         private static UIScreen Screen(string name = "screen") => SceneKit.Add<UIScreen>(name).Set("_extensions", new ScreenLogicExtension[0]);
 
         private static T Ext<T>(UIScreen screen) where T : ScreenLogicExtension
         {
-            var ext = Fill(screen.gameObject.AddComponent<T>());
+            var ext = SceneKit.Fill(screen.gameObject.AddComponent<T>());
             screen.Set("_extensions", screen.Get<ScreenLogicExtension[]>("_extensions").Append(ext).ToArray());
             return ext;
         }
@@ -123,7 +79,7 @@ namespace Game.Tests
             return component;
         }
 
-        private static T Prefab<T>(string name) where T : Component => Fill(EngineHost.CreateAsset(name).AddComponent<T>());
+        private static T Prefab<T>(string name) where T : Component => SceneKit.Fill(EngineHost.CreateAsset(name).AddComponent<T>());
 
         private static Shop MakeShop() => Active(SceneKit.Add<Shop>("shop"));
 
@@ -139,31 +95,31 @@ namespace Game.Tests
             var ground = asset.AddComponent<BoxCollider>();
             ground.center = new Vector3(0, -0.5f, 10);
             ground.size = new Vector3(9, 1, 20);
-            var chunk = Fill(asset.AddComponent<Chunk>()).Set("endLocalPosition", new Vector3(0, 0, 20));
+            var chunk = SceneKit.Fill(asset.AddComponent<Chunk>()).Set("endLocalPosition", new Vector3(0, 0, 20));
             chunk.FrontNextChunks.Set("nextChunks", new[] { chunk });
-            var world = Fill(SceneKit.Add<WorldGenerator>("World")).Set("startingChunk", chunk).Set("levelLayer", (LayerMask)(1 << 8));
-            var manager = Fill(SceneKit.Add<GameManager>("Game")).Set("runDelay", 0.1f).Set("deathScreenDelay", 0.1f).Set("restartGameBaseCost", 5)
+            var world = SceneKit.Fill(SceneKit.Add<WorldGenerator>("World")).Set("startingChunk", chunk).Set("levelLayer", (LayerMask)(1 << 8));
+            var manager = SceneKit.Fill(SceneKit.Add<GameManager>("Game")).Set("runDelay", 0.1f).Set("deathScreenDelay", 0.1f).Set("restartGameBaseCost", 5)
                 .Set("restartGameCostMultiplier", 2).Set("adRestartCounter", 3).Set("accelerationDuration", 100f);
             manager.Get<RatingCoefficients>("ratingCoefficients").Set("coinPrice", 10);
-            var cast = Fill(SceneKit.Add<CastCameraController>("Cast")).Set("cameraTransitions", Fill(ScriptableObject.CreateInstance<TransitionGroup>()));
+            var cast = SceneKit.Fill(SceneKit.Add<CastCameraController>("Cast")).Set("cameraTransitions", SceneKit.Fill(ScriptableObject.CreateInstance<TransitionGroup>()));
             var doors = SceneKit.Add<DoorsOpening>("Doors");
             doors.Set("doorsAnimator", doors.gameObject.AddComponent<Animator>());
-            var camera = Fill(SceneKit.Add<CameraController>("Camera"));
-            var runner = Fill(SceneKit.Add<RunnerCharacter>("Runner"));
+            var camera = SceneKit.Fill(SceneKit.Add<CameraController>("Camera"));
+            var runner = SceneKit.Fill(SceneKit.Add<RunnerCharacter>("Runner"));
             var go = runner.gameObject;
             go.transform.position = new Vector3(0, 0, 1);
             var animator = go.AddComponent<Animator>();
             var skinInfo = Item(100, EquipmentInfo.EquipmentType.Skin, 0, Currency.CurrencyType.Coin);
             Player.EquipmentData.AddEquipment(skinInfo);
             skinInfo.Equipment.Equip(true);
-            var skin = Fill(SceneKit.Add<Skin>("Skin", go.transform)).Set("skinData", skinInfo).Set("skinAnimator", animator);
+            var skin = SceneKit.Fill(SceneKit.Add<Skin>("Skin", go.transform)).Set("skinData", skinInfo).Set("skinAnimator", animator);
             skin.Set("skinRenderer", skin.gameObject.AddComponent<MeshRenderer>());
             runner.Set("characterController", go.AddComponent<CharacterController>()).Set("attachedCollider", go.AddComponent<CapsuleCollider>())
-                .Set("characterPlayerController", Fill(go.AddComponent<CharacterPlayerController>()).Set("character", runner))
-                .Set("runnerAnimationController", Fill(go.AddComponent<RunnerAnimationController>()).Set("runner", runner).Set("animator", animator))
-                .Set("weaponAimer", Fill(go.AddComponent<WeaponAimer>()).Set("baseRunner", runner))
-                .Set("coinMagnet", Fill(go.AddComponent<RunnerCoinMagnet>()).Set("baseCharacter", runner))
-                .Set("runnerEffects", Fill(go.AddComponent<RunnerEffects>()).Set("baseCharacter", runner))
+                .Set("characterPlayerController", SceneKit.Fill(go.AddComponent<CharacterPlayerController>()).Set("character", runner))
+                .Set("runnerAnimationController", SceneKit.Fill(go.AddComponent<RunnerAnimationController>()).Set("runner", runner).Set("animator", animator))
+                .Set("weaponAimer", SceneKit.Fill(go.AddComponent<WeaponAimer>()).Set("baseRunner", runner))
+                .Set("coinMagnet", SceneKit.Fill(go.AddComponent<RunnerCoinMagnet>()).Set("baseCharacter", runner))
+                .Set("runnerEffects", SceneKit.Fill(go.AddComponent<RunnerEffects>()).Set("baseCharacter", runner))
                 .Set("skins", new List<Skin> { skin }).Set("defaultNumberOfLives", 3).Set("runningSpeed", 10f).Set("groundLayerMask", (LayerMask)(1 << 8));
             foreach (Component component in new Component[] { world, cast, doors, camera, runner, manager })
                 component.gameObject.SetActive(true);
@@ -215,7 +171,7 @@ namespace Game.Tests
             var screen = Screen();
             var filler = Ext<UIShopContentFiller>(screen).Set("_container", Prefab<ShopContainer>("card"));
             var boosters = Ext<UIShopBoostersController>(screen).Set("_container", Prefab<UIShopBoostersContainer>("boosterCard"));
-            var deals = Ext<UIShopCurrencyController>(screen).Set("_containers", new[] { Fill(Active(SceneKit.Add<UIShopCurrencyContainer>("deal1"))), Fill(Active(SceneKit.Add<UIShopCurrencyContainer>("deal2"))) });
+            var deals = Ext<UIShopCurrencyController>(screen).Set("_containers", new[] { SceneKit.Fill(Active(SceneKit.Add<UIShopCurrencyContainer>("deal1"))), SceneKit.Fill(Active(SceneKit.Add<UIShopCurrencyContainer>("deal2"))) });
             Core(screen);
 
             var weaponCard = UnityEngine.Object.FindObjectsOfType<ShopContainer>().Single();
@@ -333,7 +289,7 @@ namespace Game.Tests
             var popupScreen = Screen("popup");
             var popup = Ext<UIRewardPopUp>(popupScreen);
             var screen = Screen();
-            var boxes = Enumerable.Range(0, 3).Select(i => Fill(SceneKit.Add<Button>("box").gameObject.AddComponent<UIFreeRewardBox>())).ToArray();
+            var boxes = Enumerable.Range(0, 3).Select(i => SceneKit.Fill(SceneKit.Add<Button>("box").gameObject.AddComponent<UIFreeRewardBox>())).ToArray();
             foreach (var box in boxes) Active(box);
             Ext<UILogic.FreeReward.UIFreeRewardController>(screen).Set("_boxes", boxes).Set("_translations", new LanguageData());
             var core = Core(screen, popupScreen);
@@ -358,7 +314,7 @@ namespace Game.Tests
             var shop = MakeShop();
             shop.DailyRewards.Set("dailyRewards", new List<Reward> { Gold(100), Gold(200) }).Set("dailyPrizeAmount", 2);
             var screen = Screen();
-            var days = Enumerable.Range(0, 2).Select(i => Active(Fill(SceneKit.Add<DefaultNamespace.DailyReward.DayliRewardContainer>("day")))).ToArray();
+            var days = Enumerable.Range(0, 2).Select(i => Active(SceneKit.Fill(SceneKit.Add<DefaultNamespace.DailyReward.DayliRewardContainer>("day")))).ToArray();
             var daily = Ext<DefaultNamespace.DailyReward.DailyRewardController>(screen).Set("_containers", days);
             Core(screen);
 
@@ -519,7 +475,7 @@ namespace Game.Tests
             var screen = Screen();
             var volume = Ext<UIVolumeControl>(screen);
             var language = Ext<UILanguageSetup>(screen);
-            var quality = Fill(SceneKit.Add<UIQualitySettings>("quality"));
+            var quality = SceneKit.Fill(SceneKit.Add<UIQualitySettings>("quality"));
             quality.Get<Slider>("_slider").maxValue = 5;
             Active(quality);
             var label = SceneKit.Add<TextMeshProUGUI>("label");

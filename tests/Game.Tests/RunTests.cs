@@ -422,7 +422,7 @@ namespace Game.Tests
                 .Set("adRestartCounter", 3).Set("accelerationDuration", 100f);
             manager.Get<RatingCoefficients>("ratingCoefficients")
                 .Set("zombiePrice", 100).Set("armorZombiePrice", 300).Set("obstaclePrice", 50).Set("coinPrice", 10);
-            var cast = Add<CastCameraController>("Cast").Set("cameraTransitions", Fill(ScriptableObject.CreateInstance<TransitionGroup>()));
+            var cast = Add<CastCameraController>("Cast").Set("cameraTransitions", SceneKit.Fill(ScriptableObject.CreateInstance<TransitionGroup>()));
             var doors = Add<DoorsOpening>("Doors");
             doors.Set("doorsAnimator", doors.gameObject.AddComponent<Animator>());
             var camera = Add<CameraController>("Camera").Set("shakeDuration", 0.2f).Set("shakeCount", 2);
@@ -542,7 +542,7 @@ namespace Game.Tests
 
         private T MakeBooster<T>(Booster.DurationType durationType, float duration) where T : Booster
         {
-            return Fill(ScriptableObject.CreateInstance<T>()).Set("durationType", durationType).Set("duration", duration);
+            return SceneKit.Fill(ScriptableObject.CreateInstance<T>()).Set("durationType", durationType).Set("duration", duration);
         }
 
         private PickUpBooster MakePickUp(Booster booster)
@@ -600,39 +600,8 @@ namespace Game.Tests
 
         // ---------------------------------------------------------------- deserializing
 
-        private static T Add<T>(string name) where T : Component => Fill(SceneKit.Add<T>(name));
+        private static T Add<T>(string name) where T : Component => SceneKit.Fill(SceneKit.Add<T>(name));
 
-        private static T Component<T>(GameObject go) where T : Component => Fill(go.AddComponent<T>());
-
-        // What the engine's deserializer leaves in serialized fields the scene does not set: empty
-        // strings, arrays, lists, curves and events, and new [Serializable] values (filled likewise).
-        private static T Fill<T>(T target)
-        {
-            for (Type type = target.GetType(); type != null && type.Assembly != typeof(GameObject).Assembly; type = type.BaseType)
-            {
-                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if ((field.IsPublic || field.IsDefined(typeof(SerializeField))) && !field.IsInitOnly && field.GetValue(target) == null)
-                    {
-                        object value = Default(field.FieldType);
-                        if (value != null) field.SetValue(target, value);
-                    }
-                }
-            }
-            return target;
-        }
-
-        private static object Default(Type type)
-        {
-            if (type == typeof(string)) return "";
-            if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
-            if (type == typeof(AnimationCurve)) return new AnimationCurve();
-            if (typeof(UnityEngine.Object).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface) return null;
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) || typeof(UnityEventBase).IsAssignableFrom(type))
-                return Activator.CreateInstance(type);
-            return type.IsDefined(typeof(SerializableAttribute)) && type.GetConstructor(Type.EmptyTypes) != null
-                ? Fill(Activator.CreateInstance(type))
-                : null;
-        }
+        private static T Component<T>(GameObject go) where T : Component => SceneKit.Fill(go.AddComponent<T>());
     }
 }
