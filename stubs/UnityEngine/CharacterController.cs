@@ -1,4 +1,4 @@
-// Stands in for Unity's engine: UnityEngine.CharacterController (moves freely; lands on top of solid boxes it comes down onto).
+// Stands in for Unity's engine: UnityEngine.CharacterController (moves freely; rests its skin width above solid boxes it comes down onto).
 namespace UnityEngine
 {
     public class CharacterController : Collider
@@ -8,6 +8,7 @@ namespace UnityEngine
         [SerializeField] private Vector3 m_Center;
         [SerializeField] private float m_Radius = 0.5f;
         [SerializeField] private float m_Height = 2f;
+        [SerializeField] private float m_SkinWidth = 0.08f;
 
         public Vector3 center
         {
@@ -27,8 +28,9 @@ namespace UnityEngine
             halfExtents = CapsuleCollider.CapsuleHalfExtents(m_Radius, m_Height, 1);
         }
 
-        // Moves by motion. Sideways nothing blocks it; coming down onto a solid box it stops on the
-        // box's top. Triggers it passes through are reported at the next physics step.
+        // Moves by motion. Sideways nothing blocks it; coming down onto a solid box, or moving level
+        // within its skin width of one, it rests its skin width above the box's top. Triggers it
+        // passes through are reported at the next physics step.
         public CollisionFlags Move(Vector3 motion)
         {
             PhysicsBox before = worldBox;
@@ -36,7 +38,7 @@ namespace UnityEngine
             PhysicsBox after = worldBox;
             CollisionFlags flags = CollisionFlags.None;
 
-            if (motion.y < 0f)
+            if (motion.y <= 0f)
             {
                 float? landingTop = null;
                 foreach (Collider other in Physics.LiveColliders())
@@ -46,12 +48,12 @@ namespace UnityEngine
                         continue;
                     }
                     PhysicsBox box = other.worldBox;
-                    bool cameDownOnto = before.min.y >= box.max.y - LandingTolerance && after.min.y < box.max.y;
+                    bool cameDownOnto = before.min.y >= box.max.y - LandingTolerance && after.min.y < box.max.y + m_SkinWidth;
                     bool above = after.min.x < box.max.x && after.max.x > box.min.x &&
                                  after.min.z < box.max.z && after.max.z > box.min.z;
-                    if (cameDownOnto && above && (landingTop == null || box.max.y > landingTop.Value))
+                    if (cameDownOnto && above && (landingTop == null || box.max.y + m_SkinWidth > landingTop.Value))
                     {
-                        landingTop = box.max.y;
+                        landingTop = box.max.y + m_SkinWidth;
                     }
                 }
                 if (landingTop != null)

@@ -73,7 +73,7 @@ namespace Game.Tests
 
             Assert.True(runner.IsRunning);
             Assert.InRange(runner.transform.position.z, 65f, 72f);
-            Assert.InRange(runner.transform.position.y, -0.01f, 0.01f);
+            Assert.Equal(0.08f, runner.transform.position.y, 3); // the controller's skin width above the ground
             Assert.True(runner.IsGrounded);
             Assert.True(GameManager.GeneratedChunks[0].StartGlobalPosition.z > 0); // the first chunk is gone
             Assert.True(GameManager.GeneratedChunks.Last().StartGlobalPosition.z > runner.transform.position.z);
@@ -93,6 +93,7 @@ namespace Game.Tests
             Assert.Equal(1, runner.CurrentTrack);
             Assert.Equal(2.5f, runner.transform.position.x, 2);
 
+            runner.Set("jumpHeight", 1.6f); // rises off the controller's skin width, 0.08, as on a device
             Swipe(new Vector2(0, 300));
             float top = 0;
             for (int i = 0; i < 60; i++)
@@ -100,7 +101,7 @@ namespace Game.Tests
                 EngineHost.RunFrame();
                 top = Math.Max(top, runner.transform.position.y);
             }
-            Assert.True(top > 1.5f);
+            Assert.InRange(top, 1.5f, 1.8f);
             EngineHost.RunFor(1f);
             Assert.False(runner.IsJumping);
             Assert.True(runner.IsGrounded); // within groundDistance 0.1 of the ground
