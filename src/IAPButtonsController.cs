@@ -73,6 +73,7 @@ public class IAPButtonsController : MonoBehaviour
     {
         PlayerDataManager.Instance.Gold += Santa.Cost;
         Santa.Buy();
+        UIDataManager.Instance.WinterEventBought = true;
     }
     
 }

@@ -31,8 +31,7 @@ namespace UIC
                     break;
                 case TransitionType.Back:
                     _subCore.ShowScreen(_transition.Destination);
-                    // -1 is ignored by ShowScreen, so Back currently leaves this core unchanged.
-                    Core.ShowScreen(-1);
+                    Core.Back();
                     break;
                 default:
                     _subCore.ShowScreen(_transition.Destination);

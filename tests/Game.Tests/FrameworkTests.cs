@@ -33,6 +33,16 @@ namespace Game.Tests
             var transition = button.gameObject.AddComponent<UITransition>()
                 .Set("_transition", new UITransitionEntry(button).Set("_destination", shop));
             home.Set("_extensions", new ScreenLogicExtension[] { transition });
+            // On settings, a sub-core transition of type Back opens the offer on the pop-up core.
+            var popups = SceneKit.Add<UICore>("Popups");
+            var none = Screen<UIScreen>("None", popups.transform);
+            var offer = Screen<UIScreen>("Offer", popups.transform);
+            popups.Set("_screens", new[] { none, offer }).Set("_defaultScreen", none).Set("_groupElements", new ScreenGroupElement[0]);
+            var offerButton = SceneKit.Add<Button>("ToOffer", settings.transform);
+            settings.Set("_extensions", new ScreenLogicExtension[] { offerButton.gameObject.AddComponent<UISubCoreTransition>()
+                .Set("_transitionType", UISubCoreTransition.TransitionType.Back).Set("_subCore", popups)
+                .Set("_transition", new UITransitionEntry(offerButton).Set("_destination", offer)) });
+            popups.gameObject.SetActive(true);
             core.Set("_screens", new[] { home, shop, settings }).Set("_defaultScreen", home)
                 .Set("_groupElements", new[] { shopPanel });
             core.gameObject.SetActive(true);
@@ -61,6 +71,12 @@ namespace Game.Tests
             Assert.False(shop.gameObject.activeSelf || settings.gameObject.activeSelf || shopPanel.gameObject.activeSelf);
             core.Back();
             Assert.Same(home, core.CurrentScreen);
+
+            core.ShowScreen(shop);
+            core.ShowScreen(settings);
+            offerButton.onClick.Invoke();
+            Assert.Same(offer, popups.CurrentScreen);
+            Assert.Same(shop, core.CurrentScreen);
         }
 
         [Fact]

@@ -247,6 +247,21 @@ namespace Game.Tests
             Assert.Equal(100, Player.Diamonds);
             Assert.Same(popupScreen, core.CurrentScreen);
             Assert.Equal("x 100", popup.Get<TextMeshProUGUI>("_diamondsText").text);
+
+            // The Christmas bundle pays the Santa skin and hides the winter-event tile, for good.
+            ManagerSingleton<UIDataManager>.Instance = new UIDataManager();
+            var tiles = Screen("tiles");
+            var winter = Ext<UIWinterEvent>(tiles).Set("_randomParent", new GameObject("hidden").transform);
+            Core(tiles);
+            var santa = Item(9, EquipmentInfo.EquipmentType.Skin, 500, Currency.CurrencyType.Coin);
+            Player.EquipmentData.AddEquipment(santa);
+            var bundle = Active(SceneKit.Add<Button>("xmas")).gameObject.AddComponent<UnityEngine.Purchasing.IAPButton>();
+            Active(SceneKit.Add<IAPButtonsController>("xmasIap").Set("ChristmassHuge2018", bundle).Set("Santa", santa));
+            bundle.CompletePurchaseForTest(new UnityEngine.Purchasing.Product(new UnityEngine.Purchasing.ProductDefinition("xmas",
+                new UnityEngine.Purchasing.PayoutDefinition(UnityEngine.Purchasing.PayoutType.Item, "", 1, "Santa"))));
+            Assert.True(santa.HasBeenBought);
+            Assert.Equal(Vector3.zero, winter.Get<GameObject>("_winterEvent").transform.localScale);
+            Assert.True(ManagerSingleton<UIDataManager>.Instance.WinterEventBought); // UIDataManager saves it
         }
 
         [Fact]
@@ -366,7 +381,7 @@ namespace Game.Tests
             indicator.Set("_hs", high);
             indicator.Get<Button>("_doubleUp").gameObject.AddComponent<UILogic.Rewards.UIRewardDoubleUpBtn>().Set("_controller", indicator);
             var resultsCore = Core(empty, results, record);
-            UIScreen game = Screen("game"), pause = Screen("pause"), defeat = Screen("defeat");
+            UIScreen game = Screen("game"), pause = Screen("pause"), defeat = Active(Screen("defeat").Set("_screenCanvas", new GameObject("canvas").AddComponent<Canvas>()));
             var caller = Ext<Synovik.UI.UILogic.UIPMRewardCaller>(game).Set("_indicator", indicator);
             var pauseButton = Ext<Synovik.UI.UILogic.UIPlayModePauseButton>(game).Set("_defeatScreen", defeat)
                 .Set("_transition", new UITransitionEntry(Active(SceneKit.Add<Button>("pause"))).Set("_destination", pause));
@@ -403,7 +418,9 @@ namespace Game.Tests
             Die(runner);
             Assert.Same(defeat, playCore.CurrentScreen);
             Assert.False(box.Get<Button>("_restart").interactable); // the next revive costs 10
-            EngineHost.RunFor(1.5f); // the countdown ends
+            EngineHost.RunFor(0.7f);
+            Assert.Same(defeat, playCore.CurrentScreen); // the earlier boxes' countdowns were stopped
+            EngineHost.RunFor(0.8f); // this one's second ends
             Assert.Same(record, resultsCore.CurrentScreen);
             Assert.Equal("30", high.Get<TextMeshProUGUI>("_amount").text);
             Assert.Equal((3, 1, 30), (Player.Gold, Player.Diamonds, Player.Rating));

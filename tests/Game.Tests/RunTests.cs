@@ -142,8 +142,19 @@ namespace Game.Tests
             bool died = false, deathScreen = false, diedWhilePaused = true;
             runner.Died += () => { died = true; diedWhilePaused = GameManager.IsPaused; };
             GameManager.PlayerDied += () => deathScreen = true;
+            // A hit shakes the camera about its rest position, within the magnitude.
+            Transform camera = UnityEngine.Object.FindObjectOfType<CameraController>().Set("shakeMagnitute", new Vector3(0.1f, 0.3f, 0.1f)).transform;
+            camera.localPosition = new Vector3(0, 0.5f, 0);
+            float farthest = 0;
 
-            Run(0.6f);
+            GameManager.StartGame();
+            for (int i = 0; i < 50; i++) // 0.83 s
+            {
+                EngineHost.RunFrame();
+                farthest = Math.Max(farthest, Math.Abs(camera.localPosition.y - 0.5f));
+            }
+            Assert.InRange(farthest, 0.001f, 0.3f);
+            Assert.Equal(0.5f, camera.localPosition.y); // back at rest
             Assert.Equal(2, runner.NumberOfLives);
             Assert.True(runner.IsInvincible);
             Assert.False(died);

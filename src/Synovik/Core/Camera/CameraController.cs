@@ -67,7 +67,7 @@ namespace Synovik.Core.Camera
             float currentShakeDuration = 0;
             
             Vector3 defaultRigPosition = transform.localPosition;
-            Vector3 lastShakePosition = defaultRigPosition;
+            Vector3 lastShakePosition = Vector3.zero;
             // Biasing the sphere point by minShakeRange and dividing by (1 + minShakeRange) keeps
             // each axis within ±magnitude and pushes the offsets toward positive values.
             Vector3 expectedPosition = Vector3.Scale((Random.onUnitSphere + Vector3.one * minShakeRange) / (1 + minShakeRange) , shakeMagnitute);

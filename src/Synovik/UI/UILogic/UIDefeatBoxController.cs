@@ -24,6 +24,7 @@ namespace Synovik.UI.UILogic
         [SerializeField] private UIScreen _kostyl;
         private bool _paused;
         private float _currentTime;
+        private Coroutine _sliderCoroutine;
 
         public void Stop()
         {
@@ -99,14 +100,12 @@ namespace Synovik.UI.UILogic
         public override void Hide()
         {
             base.Hide();
-            // StopCoroutine with a fresh enumerator does not stop the running one; the loop ends
-            // by itself through _time and Parent.Active.
-            StopCoroutine(WaitSliderCoroutine());
+            StopCoroutine(_sliderCoroutine);
         }
 
         public void StopSlider()
         {
-            StopCoroutine(WaitSliderCoroutine());
+            StopCoroutine(_sliderCoroutine);
         }
 
         public void StartSlider()
@@ -114,7 +113,7 @@ namespace Synovik.UI.UILogic
             _waitSlider.value = 0;
             _currentTime = 0;
             _paused = false;
-            StartCoroutine(WaitSliderCoroutine());
+            _sliderCoroutine = StartCoroutine(WaitSliderCoroutine());
         }
 
         public override void UpdateUI()
@@ -176,7 +175,7 @@ namespace Synovik.UI.UILogic
             if (GameManager.CanRestart)
             {
                 GameManager.RestartRun(false);
-                StopCoroutine(WaitSliderCoroutine());
+                StopCoroutine(_sliderCoroutine);
                 Core.ResetStack();
             }
         }
@@ -184,7 +183,7 @@ namespace Synovik.UI.UILogic
         public void RestartAd()
         {
             GameManager.RestartRun(true);
-            StopCoroutine(WaitSliderCoroutine());
+            StopCoroutine(_sliderCoroutine);
             Core.ResetStack();
         }
 

@@ -73,8 +73,8 @@ namespace Synovik.UI.UILogic
         {
             StopCoroutine(HideHelper());
             StopCoroutine(FreeHelper());
+            // SetFree deactivates first, then may show the next queued pop-up, which stays shown.
             SetFree();
-            gameObject.SetActive(false);
         }
 
         private IEnumerator HideHelper()

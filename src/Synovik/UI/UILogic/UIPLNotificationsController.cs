@@ -54,17 +54,9 @@ namespace Synovik.UI.UILogic
                 Header = _head.CurrentText
             });
 
-            // The container is only created while this object is active; entries added while
-            // inactive wait in the list until Show drains them.
+            // Entries added while this object is inactive wait in the list until Show drains them.
             if (gameObject.activeSelf)
             {
-                if (_containerGO == null)
-                {
-                    _containerGO = Instantiate(_container, _containersParent);
-                    _containerGO.Init(this);
-                }
-
-                // This also runs on every later call, since the container is only built once.
                 CheckNotifications();
             }
         }
@@ -91,8 +83,12 @@ namespace Synovik.UI.UILogic
                 var obj = _notifications.Last();
                 _notifications.RemoveAt(_notifications.Count - 1);
 
-                // If the list was filled before the container was ever created, this runs with a
-                // null container.
+                // The container is created for the first pop-up and reused after that.
+                if (_containerGO == null)
+                {
+                    _containerGO = Instantiate(_container, _containersParent);
+                    _containerGO.Init(this);
+                }
                 _containerGO.Show(obj.Description, obj.Header, _icon); 
             }
         }
