@@ -473,6 +473,55 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Notifications_AchievementPopUpsQueuedWhileHiddenShowInTurn_HintShowsById_WaitingScreenTimesOut()
+        {
+            Achievement.AchievementCompleted = null;
+            LanguageData Text(string text) => new LanguageData().Set("RussianText", text).Set("EnglishText", text);
+            var achievements = new[] { "First", "Second", "Third" }.Select((name, i) => Task<AchievementInfo>(i, 5 * (i + 1), 1).Set("description", Text(name + " $n"))).ToList();
+            Active(SceneKit.Add<MetaEntityManager>("meta").Set("achievements", achievements).Set("dayTasks", new List<DayTaskInfo>())
+                .Set("equipments", new List<EquipmentInfo>()).Set("boosters", new List<Booster>())).Initialize();
+            ManagerSingleton<TasksDataManager>.Instance = new TasksDataManager();
+            var statistics = ManagerSingleton<StatisticsDataManager>.Instance;
+            UIScreen main = Screen("main"), play = Screen("playmode"), hintScreen = Screen("hint"), waitScreen = Screen("wait");
+            var prefab = Prefab<Synovik.UI.UILogic.UIPLNotificationContainer>("popup").Set("_duration", 1f);
+            prefab.Set("_anim", prefab.gameObject.AddComponent<Animator>());
+            var notifications = Ext<Synovik.UI.UILogic.UIPLNotificationsController>(play).Set("_container", prefab);
+            var entries = new[] { new UILogic.HintPopUps.UIHintEntry(), new UILogic.HintPopUps.UIHintEntry().Set("_header", Text("Shop")).Set("_message", Text("Buy a sword"))
+                .Set("_isHasButton", true).Set("_buttonText", Text("Go")).Set("_onButtonClick", new UnityEvent()) };
+            var hint = Ext<UILogic.HintPopUps.UIHintPopUpController>(hintScreen).Set("_entries", entries).Set("_isSingleTone", true);
+            var waiting = Ext<UILogic.WaitPlease.UIWaitingScreen>(waitScreen).Set("_defaultTimeOut", 2f);
+            var core = Core(main, play, hintScreen, waitScreen);
+
+            statistics.CoinsCollected = 10; // two reached while the play mode is hidden
+            play.ShowSelf();
+            var popup = notifications.Get<Synovik.UI.UILogic.UIPLNotificationContainer>("_containerGO");
+            Assert.Equal("Second <color=#fff663>10</color>", popup.Get<TextMeshProUGUI>("_message").text); // the newest first
+            EngineHost.RunFor(2.1f); // shown 1 s, freed 1 s after it starts hiding
+            Assert.StartsWith("First", popup.Get<TextMeshProUGUI>("_message").text);
+            main.ShowSelf();
+            statistics.CoinsCollected = 15;
+            play.ShowSelf();
+            Assert.True(popup.gameObject.activeSelf);
+            Assert.StartsWith("Third", popup.Get<TextMeshProUGUI>("_message").text);
+
+            UILogic.HintPopUps.UIHintPopUpController.Instance.Show(1);
+            Assert.Same(hintScreen, core.CurrentScreen);
+            Assert.Equal(("Shop", "Buy a sword", "Go"), (hint.Get<TextMeshProUGUI>("_header").text, hint.Get<TextMeshProUGUI>("_message").text, hint.Get<TextMeshProUGUI>("_buttonText").text));
+            var clicks = Counter(entries[1].OnButtonClick);
+            Click(hint.Get<Button>("_button"));
+            Assert.Equal(1, clicks());
+
+            var timeOuts = Counter(waiting.Get<UnityEvent>("OnTimeOut"));
+            waiting.ShowDefault();
+            Time.timeScale = 0f; // the time-out runs on real time
+            EngineHost.RunFor(1.9f);
+            Assert.Same(waitScreen, core.CurrentScreen);
+            EngineHost.RunFor(0.2f);
+            Assert.Same(main, core.CurrentScreen);
+            Assert.Equal(1, timeOuts());
+        }
+
+        [Fact]
         public void Results_WithNothingEarnedAndNoRecord_GoBackToTheDefaultScreen()
         {
             UIScreen empty = Screen("empty"), results = Screen("results");
