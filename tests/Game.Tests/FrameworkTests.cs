@@ -1,6 +1,10 @@
+using System.IO;
+using System.Threading;
 using GALMEZA.CameraCast;
 using GALMEZA.LanguageSystem;
+using GALMEZA.Logger;
 using GALMEZA.ObjectPooling;
+using GALMEZA.Support;
 using TMPro;
 using UIC;
 using UnityEngine;
@@ -130,6 +134,29 @@ namespace Game.Tests
             label.gameObject.SetActive(false);
             LanguageManager.CurrentLanguage = LanguageEnum.English;
             Assert.Equal("Играть", label.text);
+        }
+
+        [Fact]
+        public void LogWritesErrorsAndWarningsToItsFile_AndTheDispatcherRunsAnotherThreadsActionInTheNextUpdate()
+        {
+            Log.Write("started");
+            Debug.LogWarning("careful");
+            Debug.LogError("broken");
+            Debug.Log("plain");
+            var log = File.ReadAllText(Path.Combine(DataPath, "log.txt"));
+            Assert.Contains(": started", log);
+            Assert.Contains(": Caught: careful", log);
+            Assert.Contains(": CAUGHT ERROR: broken", log);
+            Assert.DoesNotContain("plain", log);
+
+            MainThreadDispatcher.Init();
+            int? ranOn = null;
+            var worker = new Thread(() => MainThreadDispatcher.Enqueue(() => ranOn = Thread.CurrentThread.ManagedThreadId));
+            worker.Start();
+            worker.Join();
+            Assert.Null(ranOn);
+            EngineHost.RunFrame();
+            Assert.Equal(Thread.CurrentThread.ManagedThreadId, ranOn);
         }
 
         private static (CastCameraController, Transform) CameraRig(float duration)

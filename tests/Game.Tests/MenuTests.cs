@@ -534,6 +534,43 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Audio_EffectsAndRunMusicPlayOnTheirMixerGroups_AndTheVolumeSettingsReachTheMixer()
+        {
+            var settings = ManagerSingleton<SettingsManager>.Instance;
+            settings.SoundVolume = 0.5f;
+            var mixer = new UnityEngine.Audio.AudioMixer();
+            UnityEngine.Audio.AudioMixerGroup musicGroup = new UnityEngine.Audio.AudioMixerGroup(), effectsGroup = new UnityEngine.Audio.AudioMixerGroup();
+            var prefab = Prefab<Synovik.Audio.AudioObject>("sound");
+            prefab.Set("audioSource", prefab.gameObject.AddComponent<AudioSource>());
+            Active(SceneKit.Add<Synovik.Audio.AudioManager>("audio").Set("audioObjectPrefab", prefab).Set("masterMixer", mixer).Set("musicGroup", musicGroup)
+                .Set("soundsGroup", effectsGroup).Set("musicVolumeName", "Music").Set("soundVolumeName", "Sounds").Set("minVolumeDb", -80f));
+            var volumes = mixer.Get<Dictionary<string, float>>("parameters");
+            Assert.Equal((-6.02f, 0f), ((float)Math.Round(volumes["Sounds"], 2), volumes["Music"]));
+            settings.MusicVolume = 0.04f; // under 0.05: silent
+            Assert.Equal(-80f, volumes["Music"]);
+
+            Active(SceneKit.Add<UISoundLinker>("linker")).PlaySound(new AudioClip("click", 0.5f));
+            var effect = UnityEngine.Object.FindObjectOfType<Synovik.Audio.AudioObject>();
+            Assert.Same(effectsGroup, effect.AudioSource.outputAudioMixerGroup);
+            Assert.True(effect.AudioSource.isPlaying);
+            EngineHost.RunFor(0.6f);
+            Assert.False(effect.gameObject.activeSelf); // back in its pool when the clip ends
+
+            Player.TutorialPassed = true;
+            RunScene();
+            Active(SceneKit.Add<Synovik.Audio.MusicController>("music").Set("runMusic", new AudioClip("run", 1f)));
+            EngineHost.RunFrame();
+            GameManager.StartGame();
+            var music = UnityEngine.Object.FindObjectOfType<Synovik.Audio.AudioObject>();
+            Assert.Equal(("run", true), (music.AudioSource.clip.name, music.AudioSource.loop));
+            Assert.Same(musicGroup, music.AudioSource.outputAudioMixerGroup);
+            EngineHost.RunFor(1.5f);
+            Assert.True(music.AudioSource.isPlaying); // it loops until the game stops
+            GameManager.StopGame();
+            Assert.False(music.AudioSource.isPlaying);
+        }
+
+        [Fact]
         public void Settings_SlidersSetSavedVolumes_LanguageButtonsSwitchTexts_QualitySliderSetsLevel()
         {
             var settings = ManagerSingleton<SettingsManager>.Instance;

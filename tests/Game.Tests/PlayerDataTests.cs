@@ -332,5 +332,29 @@ namespace Game.Tests
             Assert.NotSame(today, tomorrow);
             Assert.Equal(0, tomorrow.TaskProgress);
         }
+
+        [Fact]
+        public void AChestTakesItsPriceAndGivesAReward_EachRerollCostsTwiceThePrevious_WhileTheBalanceIsAboveIt()
+        {
+            Player.Gold = 300;
+            var chest = new Chest().Set("cost", 100).Set("costCurrency", Chest.CostType.Gold);
+            var prizes = new PotentialReward().Set("gold", new RangeProbabilityPair().Set("minValue", 40).Set("maxValue", 60).Set("probability", 1f))
+                .Set("diamonds", new RangeProbabilityPair()).Set("items", new List<ValueProbabilityPair>());
+
+            var reward = prizes.GetReward(chest);
+            Assert.Equal(200, Player.Gold);
+            Assert.Equal(Reward.RewardType.Gold, reward.RewardClass);
+            Assert.InRange(reward.Gold, 40, 60);
+            reward.Recieve();
+            Assert.Equal(200 + reward.Gold, Player.Gold);
+
+            Player.Gold = 100;
+            Assert.Equal(33, prizes.RerollCost);
+            Assert.Equal(Reward.RewardType.Gold, prizes.RerollReward().RewardClass);
+            Assert.Equal((67, 66), (Player.Gold, prizes.RerollCost));
+            Player.Gold = 66;
+            Assert.Null(prizes.RerollReward()); // the balance must be above the cost
+            Assert.Equal(66, Player.Gold);
+        }
     }
 }
