@@ -51,14 +51,14 @@ namespace UnityEngine
                     bool cameDownOnto = before.min.y >= box.max.y - LandingTolerance && after.min.y < box.max.y + m_SkinWidth;
                     bool above = after.min.x < box.max.x && after.max.x > box.min.x &&
                                  after.min.z < box.max.z && after.max.z > box.min.z;
-                    if (cameDownOnto && above && (landingTop == null || box.max.y + m_SkinWidth > landingTop.Value))
+                    if (cameDownOnto && above && (landingTop == null || box.max.y > landingTop.Value))
                     {
-                        landingTop = box.max.y + m_SkinWidth;
+                        landingTop = box.max.y;
                     }
                 }
                 if (landingTop != null)
                 {
-                    transform.position += Vector3.up * (landingTop.Value - after.min.y);
+                    transform.position += Vector3.up * (landingTop.Value + m_SkinWidth - after.min.y);
                     after = worldBox;
                     flags = CollisionFlags.Below;
                 }

@@ -543,7 +543,7 @@ namespace Game.Tests
             var prefab = Prefab<Synovik.Audio.AudioObject>("sound");
             prefab.Set("audioSource", prefab.gameObject.AddComponent<AudioSource>());
             Active(SceneKit.Add<Synovik.Audio.AudioManager>("audio").Set("audioObjectPrefab", prefab).Set("masterMixer", mixer).Set("musicGroup", musicGroup)
-                .Set("soundsGroup", effectsGroup).Set("musicVolumeName", "Music").Set("soundVolumeName", "Sounds").Set("minVolumeDb", -80f));
+                .Set("soundsGroup", effectsGroup).Set("musicVolumeName", "Music").Set("soundVolumeName", "Sounds"));
             var volumes = mixer.Get<Dictionary<string, float>>("parameters");
             Assert.Equal((-6.02f, 0f), ((float)Math.Round(volumes["Sounds"], 2), volumes["Music"]));
             settings.MusicVolume = 0.04f; // under 0.05: silent
