@@ -42,11 +42,9 @@ namespace UnityEngine
         public void ResetTrigger(int id) => Parameters[id] = false;
 
         public void SetBool(int id, bool value) => Parameters[id] = value;
-        public bool GetBool(int id) => Parameters.TryGetValue(id, out object value) && (bool)value;
 
         public void SetFloat(string name, float value) => SetFloat(StringToHash(name), value);
         public void SetFloat(int id, float value) => Parameters[id] = value;
-        public float GetFloat(int id) => Parameters.TryGetValue(id, out object value) ? (float)value : 0f;
 
         public void SetLayerWeight(int layerIndex, float weight) => LayerWeights[layerIndex] = weight;
 

@@ -18,17 +18,10 @@ namespace UnityEngine
         }
 
         public void SetColor(string name, Color value) => properties[Shader.PropertyToID(name)] = value;
-        public Color GetColor(string name) => Get(Shader.PropertyToID(name), default(Color));
 
         public void SetFloat(string name, float value) => SetFloat(Shader.PropertyToID(name), value);
         public void SetFloat(int nameID, float value) => properties[nameID] = value;
-        public float GetFloat(int nameID) => Get(nameID, 0f);
 
         public void SetTexture(int nameID, Texture value) => properties[nameID] = value;
-
-        private T Get<T>(int nameID, T fallback)
-        {
-            return properties.TryGetValue(nameID, out object value) ? (T)value : fallback;
-        }
     }
 }
