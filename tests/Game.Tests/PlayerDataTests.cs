@@ -356,5 +356,17 @@ namespace Game.Tests
             Assert.Null(prizes.RerollReward()); // the balance must be above the cost
             Assert.Equal(66, Player.Gold);
         }
+
+        [Fact]
+        public void AChestGivesOnlyEquipmentTheCatalogueHolds()
+        {
+            var prizes = new PotentialReward().Set("gold", new RangeProbabilityPair()).Set("diamonds", new RangeProbabilityPair())
+                .Set("skinProbability", 1f).Set("weaponProbability", 1f).Set("items", new List<ValueProbabilityPair> { new ValueProbabilityPair().Set("probability", 1f) });
+            var catalogue = MetaEntityManager.Instance.EquipmentData;
+            catalogue.Remove(skin.InfoID);
+            catalogue.Remove(diamondSkin.InfoID);
+
+            Assert.Same(weapon, prizes.GenerateReward().Equipment); // no skins: their weight doesn't count
+        }
     }
 }

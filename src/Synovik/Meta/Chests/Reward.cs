@@ -163,9 +163,8 @@ namespace Synovik.Meta.Chests
 				repeatsTotal += weaponProbability;
 			}
 
-			// Skin and weapon weights are always added to the running sum below, but they are
-			// added to the total only when that equipment exists. When none exists, the roll never
-			// reaches them.
+			// Skin and weapon weights count, in the total and in the running sum below, only when
+			// that equipment exists.
 			var chance = Random.Range(0f, repeatsTotal);
 
 			var currentChance = gold.Probability;
@@ -180,13 +179,13 @@ namespace Synovik.Meta.Chests
 				return Reward.RewardType.Diamonds;
 			}
 
-			currentChance += skinProbability;
+			currentChance += hasAvailableSkins ? skinProbability : 0f;
 			if (currentChance > chance)
 			{
 				return Reward.RewardType.Skin;
 			}
 
-			currentChance += weaponProbability;
+			currentChance += hasAvailableWeapons ? weaponProbability : 0f;
 			if (currentChance > chance)
 			{
 				return Reward.RewardType.Weapon;
