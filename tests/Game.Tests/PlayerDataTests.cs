@@ -367,6 +367,11 @@ namespace Game.Tests
             catalogue.Remove(diamondSkin.InfoID);
 
             Assert.Same(weapon, prizes.GenerateReward().Equipment); // no skins: their weight doesn't count
+
+            var bow = Item(4, EquipmentInfo.EquipmentType.RangeWeapon, CurrencyType.Coin, 0, false);
+            catalogue.Remove(weapon.InfoID);
+            catalogue.Add(bow.InfoID, bow);
+            Assert.Same(bow, prizes.GenerateReward().Equipment);
         }
     }
 }

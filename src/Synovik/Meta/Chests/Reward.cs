@@ -199,7 +199,7 @@ namespace Synovik.Meta.Chests
 
 		/// <summary>
 		/// Picks a rarity from the weighted items list, then a random catalogue entry of that
-		/// rarity and type. A Weapon reward looks up MeleeWeapon entries only.
+		/// rarity and type. A Weapon reward looks up MeleeWeapon and RangeWeapon entries.
 		/// </summary>
 		private EquipmentInfo GetAvailableEquipment(Reward.RewardType rewardType)
 		{
@@ -233,7 +233,8 @@ namespace Synovik.Meta.Chests
 
 
 			var availableEquipment = MetaEntityManager.Instance.EquipmentData.Where(
-					pair => pair.Value.Rarity == expectedRarity && pair.Value.EquipmentClass == expectedEquipmentType)
+					pair => pair.Value.Rarity == expectedRarity && (pair.Value.EquipmentClass == expectedEquipmentType ||
+						rewardType == Reward.RewardType.Weapon && pair.Value.EquipmentClass == EquipmentInfo.EquipmentType.RangeWeapon))
 				.Select(pair => pair.Key)
 				.ToArray();
 			// With no matching entries Length is 0, so index is 0 and the array access below
