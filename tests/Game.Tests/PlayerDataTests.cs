@@ -38,7 +38,7 @@ namespace Game.Tests
             weapon = Item(2, EquipmentInfo.EquipmentType.MeleeWeapon, CurrencyType.Coin, 0, true);
             diamondSkin = Item(3, EquipmentInfo.EquipmentType.Skin, CurrencyType.Diamond, 30, false);
             booster = ScriptableObject.CreateInstance<CoinsBoost>().Set("ID", 7).Set("price", 50).Set("coef", 2f);
-            coinsTask = Task<DayTaskInfo>(11, TaskInfo.TaskType.CoinsCollected, (10, 100), (20, 200))
+            coinsTask = Task<DayTaskInfo>(11, TaskInfo.TaskType.CoinsCollected, (10, 100), (20, 200), (30, 300))
                 .Set("prizeCurrency", TaskInfo.PrizeType.Gold);
             killsAchievement = Task<AchievementInfo>(21, TaskInfo.TaskType.ZombiesKilled, (5, 3), (50, 30));
 
@@ -307,6 +307,9 @@ namespace Game.Tests
             Assert.Equal(100, Player.Gold);
             Assert.Equal(1, task.CurrentLevel);
             Assert.Equal(20, task.Target);
+            Stats.CoinsCollected += 20;
+            task.ReceiveReward();
+            Assert.Equal((300, 0), (Player.Gold, task.TaskProgress)); // counts from the second claim
 
             Stats.ZombiesKilled = 4;
             Assert.Empty(completed);

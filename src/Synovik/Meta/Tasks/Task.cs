@@ -100,9 +100,9 @@ namespace Synovik.Meta.Tasks
                          throw new ArgumentOutOfRangeException();
                  }
 
-                // Stores this level's target as an offset; only DayTask subtracts it from
-                // progress.
-                progressDiff = Target;
+                // Adds this level's target to the offset of the claimed levels; only DayTask
+                // subtracts it from progress.
+                progressDiff += Target;
                 rewardTaken[CurrentLevel] = true;
                 CurrentLevel++;
 
