@@ -13,7 +13,7 @@ namespace Synovik.Meta.Tasks.DayTasks
         public DayTaskInfo DayTaskData => _taskData as DayTaskInfo;
 
         /// <summary>
-        /// Also subtracts the last claimed target, so progress counts from where the previous level
+        /// Also subtracts the claimed levels' targets, so progress counts from where the previous level
         /// was claimed.
         /// </summary>
         public override int TaskProgress => _taskData.CurrentProgress() - startingValue - progressDiff;
