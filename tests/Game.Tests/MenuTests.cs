@@ -204,7 +204,9 @@ namespace Game.Tests
             Player.Gold = 150;
             Player.Diamonds = 10;
             var preview = Active(SceneKit.Add<PreviewManager>("preview").Set("previewCamera", new GameObject("camera").AddComponent<Camera>()));
-            var axe = Item(1, EquipmentInfo.EquipmentType.MeleeWeapon, 100, Currency.CurrencyType.Coin).Set("previewObject", Prefab<EquipmentPreview>("axePreview"));
+            var axePreview = Prefab<EquipmentPreview>("axePreview");
+            axePreview.Get<Transform>("rotationalObject").rotation = Quaternion.Euler(0, 30, 0);
+            var axe = Item(1, EquipmentInfo.EquipmentType.MeleeWeapon, 100, Currency.CurrencyType.Coin).Set("previewObject", axePreview);
             var hammer = Item(2, EquipmentInfo.EquipmentType.MeleeWeapon, 50, Currency.CurrencyType.Diamond);
             MakeShop().AllInGameWeapons.AddRange(new[] { axe, hammer });
             var screen = Screen();
@@ -214,7 +216,8 @@ namespace Game.Tests
             var diamondsFailed = Counter(inventory.Get<UnityEvent>("_onDiamonsPurchaseFailed"));
             Core(screen);
 
-            Assert.Single(UnityEngine.Object.FindObjectsOfType<EquipmentPreview>()); // the axe, selected first
+            var shown = Assert.Single(UnityEngine.Object.FindObjectsOfType<EquipmentPreview>()); // the axe, selected first
+            Assert.Equal(30f, shown.Get<Transform>("rotationalObject").rotation.eulerAngles.y, 3); // as authored
             Assert.True(inventory.Get<GameObject>("_goldIcon").activeSelf);
             Click(inventory.Get<Button>("_button"));
             Assert.True(axe.Equipment.IsEquipped);

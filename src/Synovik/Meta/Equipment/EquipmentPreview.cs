@@ -26,7 +26,7 @@ namespace Synovik.Meta.Equipment
             }
         }
 
-        private void Start()
+        private void Awake()
         {
             defaultRotation = rotationalObject != null ? rotationalObject.rotation.eulerAngles.y : 0;
         }
