@@ -65,7 +65,7 @@ namespace Synovik.Meta.SaveSystem
                 UpdateReferences();
                 try
                 {
-                    Stream file = File.OpenWrite(BinarySavePath);
+                    using Stream file = File.Create(BinarySavePath);
                     BinaryFormatter bf = new BinaryFormatter();
                     bf.Serialize(file, this);
                     Log.Write($"Save finished at {BinarySavePath} with size {file.Length}");
@@ -85,7 +85,7 @@ namespace Synovik.Meta.SaveSystem
             {
                 try
                 {
-                    Stream file = File.Exists(BinarySavePath) ? File.OpenRead(BinarySavePath) : new MemoryStream();
+                    using Stream file = File.Exists(BinarySavePath) ? File.OpenRead(BinarySavePath) : new MemoryStream();
                     BinaryFormatter bf = new BinaryFormatter();
                     SaveManager localSaveManager = file.Length > 0 ? bf.Deserialize(file) as SaveManager : null;
                     file.Close();
@@ -146,6 +146,7 @@ namespace Synovik.Meta.SaveSystem
             settingsManager = info.GetValue("SettingsData", new SettingsManager());
             uiDataManager = info.GetValue("UIData", new UIDataManager());
             shopDataManager = info.GetValue("ShopData", new ShopDataManager());
+            serializationVersion = info.GetValue<string>("SerializationVersion", null);
         }
 
         public void GetObjectData(SerializationInfo info, StreamingContext context)
@@ -156,6 +157,7 @@ namespace Synovik.Meta.SaveSystem
             info.AddValue("SettingsData", settingsManager);
             info.AddValue("UIData", uiDataManager);
             info.AddValue("ShopData", shopDataManager);
+            info.AddValue("SerializationVersion", serializationVersion);
         }
     }
 }
