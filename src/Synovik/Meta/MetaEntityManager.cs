@@ -75,7 +75,11 @@ namespace Synovik.Meta
                 {
                     // For a duplicate ID the first asset in list order is kept and the later one
                     // is logged and skipped.
-                    if (dictionary.ContainsKey(item.InfoID))
+                    if (item == null)
+                    {
+                        dictionaryErrorsCount++;
+                    }
+                    else if (dictionary.ContainsKey(item.InfoID))
                     {
                         Debug.LogError($"Multiple entities with same ID {item.InfoID}. Couldn't add {item.name}, " +
                                        $"already exists {dictionary[item.InfoID].name}", item);
