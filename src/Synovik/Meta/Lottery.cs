@@ -84,9 +84,9 @@ namespace Synovik.Meta
                 intervals.Add(maxValue);
             }
 
-            int index = 0;
+            int index = intervals.Count - 1;
             // Random.Range for floats can return maxValue itself; then no bound is greater, and
-            // index stays 0.
+            // index stays at the last entry.
             var rnd = Random.Range(0f, maxValue);
             for (int i = 0; i < intervals.Count; i++)
             {
