@@ -337,7 +337,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AChestTakesItsPriceAndGivesAReward_EachRerollCostsTwiceThePrevious_WhileTheBalanceIsAboveIt()
+        public void AChestTakesItsPriceAndGivesAReward_EachRerollCostsTwiceThePrevious_WhileTheBalanceCoversIt()
         {
             Player.Gold = 300;
             var chest = new Chest().Set("cost", 100).Set("costCurrency", Chest.CostType.Gold);
@@ -355,9 +355,9 @@ namespace Game.Tests
             Assert.Equal(33, prizes.RerollCost);
             Assert.Equal(Reward.RewardType.Gold, prizes.RerollReward().RewardClass);
             Assert.Equal((67, 66), (Player.Gold, prizes.RerollCost));
-            Player.Gold = 66;
-            Assert.Null(prizes.RerollReward()); // the balance must be above the cost
-            Assert.Equal(66, Player.Gold);
+            Player.Gold = 65;
+            Assert.Null(prizes.RerollReward()); // the balance must cover the cost
+            Assert.Equal(65, Player.Gold);
         }
 
         [Fact]

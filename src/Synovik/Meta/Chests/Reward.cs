@@ -47,9 +47,7 @@ namespace Synovik.Meta.Chests
 				var currentValue = parentChest.CostCurrency == Chest.CostType.Diamonds
 					? ManagerSingleton<PlayerDataManager>.Instance.Diamonds
 					: ManagerSingleton<PlayerDataManager>.Instance.Gold;
-				// Strict comparison, so a balance exactly equal to the reroll cost still blocks
-				// the reroll.
-				return currentValue > RerollCost;
+				return currentValue >= RerollCost;
 			}
 		}
 
