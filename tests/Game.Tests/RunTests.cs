@@ -171,6 +171,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AVolumetricObstacleLetsTheRunnerThroughTheEnvironmentOnlyWhileInside()
+        {
+            BuildScene(MakeChunk("Straight"));
+            var obstacle = Add<VolumetricObstacle>("Tunnel");
+            BoxCollider box = obstacle.gameObject.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.center = new Vector3(0, 1, 6);
+            box.size = new Vector3(2, 2, 2);
+            Component<VolumetricObstaclePart>(obstacle.gameObject).Set("attachedCollider", box).Set("parentObstacle", obstacle);
+            obstacle.gameObject.SetActive(true);
+            var ignored = (HashSet<(int, int)>)typeof(Physics).GetField("IgnoredLayers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
+            Run(0.5f); // z 6
+            Assert.Contains((0, 9), ignored);
+            EngineHost.RunFor(0.3f); // z 9, out
+            Assert.DoesNotContain((0, 9), ignored);
+        }
+
+        [Fact]
         public void ReviveTakesTheCostInDiamondsWhichDoublesAndTheAdReviveWorksOnce()
         {
             BuildScene(MakeChunk("Straight"));

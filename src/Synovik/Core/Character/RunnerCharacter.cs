@@ -728,7 +728,7 @@ namespace Synovik.Core.Character
 
             // Entering an obstacle turns collisions off at once. Leaving only restores them if
             // nothing else still holds them off.
-            SetObstacleCollisionMask(!isEntered);
+            SetObstacleCollisionMask(isEntered);
         }
 
         private void SetObstacleCollisionMask(bool setInvincible, bool forceAction = false)
