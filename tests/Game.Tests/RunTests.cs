@@ -111,6 +111,13 @@ namespace Game.Tests
             Assert.True(runner.IsSliding);
             EngineHost.RunFor(1.1f); // slidingDuration 1
             Assert.False(runner.IsSliding);
+
+            int stops = 0;
+            runner.SlidingStopped += () => stops++;
+            Swipe(new Vector2(0, -300));
+            Swipe(new Vector2(0, 300)); // a jump ends the slide
+            EngineHost.RunFor(1.1f);
+            Assert.Equal(1, stops);
         }
 
         [Fact]

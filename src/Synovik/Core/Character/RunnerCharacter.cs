@@ -150,6 +150,7 @@ namespace Synovik.Core.Character
         private Weapon currentRangeWeapon;
         private List<Coroutine> activeBoostersCoroutines;
         private Coroutine swipeCoroutine;
+        private Coroutine slidingCoroutine;
 
         //sliding
         private float slidingStartTime;
@@ -612,7 +613,7 @@ namespace Synovik.Core.Character
 
             if (IsSliding)
             {
-                StopCoroutine(SlidingAction());
+                StopCoroutine(slidingCoroutine);
                 OnSlidingStop();
             }
 
@@ -640,7 +641,7 @@ namespace Synovik.Core.Character
             {
                 slidingStartTime = Time.time;
                 Slided?.Invoke();
-                StartCoroutine(SlidingAction());
+                slidingCoroutine = StartCoroutine(SlidingAction());
             }
             else
             {
