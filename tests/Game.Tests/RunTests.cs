@@ -88,6 +88,16 @@ namespace Game.Tests
             BuildScene(MakeChunk("Straight"));
             Run(0.3f);
 
+            // Mid-swipe processing drops a short move, as a release does.
+            UnityEngine.Object.FindObjectOfType<TouchDetector>().Set("processMidSwipe", true);
+            foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Ended })
+            {
+                EngineHost.SetTouches(new Touch { fingerId = 0, phase = phase, position = new Vector2(phase == TouchPhase.Began ? 500 : 520, 505) });
+                EngineHost.RunFrame();
+            }
+            EngineHost.SetTouches();
+            Assert.Equal(0, runner.CurrentTrack);
+
             Swipe(new Vector2(300, 0));
             EngineHost.RunFor(0.5f);
             Assert.Equal(1, runner.CurrentTrack);

@@ -59,13 +59,11 @@ namespace Synovik.Core.Camera
         {
             Vector2 swipeVector = touchData.LastRecordedPosition - touchData.StartPosition;
 
-            // A failed mid-swipe check still continues, so mid-swipes fire for any movement, even
-            // movement below the minimum distance.
-            if (!IsCorrectSwipe(swipeVector) && !isMidSwipe)
+            if (!IsCorrectSwipe(swipeVector))
             {
                 // Only releases that moved under one pixel count as taps; longer invalid swipes
                 // are dropped.
-                if (swipeVector.magnitude < 1)
+                if (swipeVector.magnitude < 1 && !isMidSwipe)
                     TouchDetected?.Invoke(touchData.StartPosition);
                 
                 return false;
