@@ -51,6 +51,9 @@ namespace Synovik.Core.Camera
                     ProcessSwipe(activeTouches[id], false);
                     activeTouches.Remove(id);
                 }
+
+                // A canceled touch is dropped without a swipe or a tap.
+                if (t.phase == TouchPhase.Canceled) activeTouches.Remove(id);
             }
         }
 
