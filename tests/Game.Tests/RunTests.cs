@@ -131,6 +131,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARunnerUnloadedWithItsSceneHearsNoMoreSwipesNorStops()
+        {
+            BuildScene(MakeChunk("Straight"));
+            Run(0.3f);
+            RunnerCharacter old = runner;
+            var parameters = old.GetComponent<Animator>().Get<Dictionary<int, object>>("parameters");
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Game");
+            EngineHost.RunFrame();
+            BuildScene(MakeChunk("Straight"));
+            parameters.Clear();
+
+            Run(0.3f);
+            Swipe(new Vector2(0, 300));
+            GameManager.StopGame();
+            Assert.False(old.IsJumping);
+            Assert.Empty(parameters);
+        }
+
+        [Fact]
         public void RunningThroughCoinsCollectsThemAndACoinBoosterMultipliesTheIncome()
         {
             BuildScene(MakeChunk("Coins", coins: TrackSpawnOptions.Middle));

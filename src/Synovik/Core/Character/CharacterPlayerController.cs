@@ -54,6 +54,12 @@ namespace Synovik.Core.Character
             GameManager.GameStopPressed += OnRestart;
         }
 
+        private void OnDestroy()
+        {
+            TouchDetector.SwipeDetected -= ProcessSwipe;
+            GameManager.GameStopPressed -= OnRestart;
+        }
+
         private void OnRestart()
         {
             availableInputDirections = InputDirection.Left | InputDirection.Right | InputDirection.Up | InputDirection.Down;

@@ -83,15 +83,14 @@ namespace Synovik.Core.Character
         public bool CanChangeMeleeWeight =>  Time.time > lastSlideTime + afterSlideLayerBlock;
         
         /// <summary>
-        /// Lambda subscriptions cannot be removed later, and none of these events are unsubscribed
-        /// anywhere here.
+        /// The static game events outlive the scene, so they are unsubscribed in OnDestroy.
         /// </summary>
         void Start()
         {
             // Set up all listening to runner actions
-            TutorialManager.PlayerRespawned += () => OnStopGame(false);
-            GameManager.GameStopPressed += () => OnStopGame(true);
-            GameManager.GameRestartPressed += () => OnStopGame(false);
+            TutorialManager.PlayerRespawned += OnRespawned;
+            GameManager.GameStopPressed += OnGameStopPressed;
+            GameManager.GameRestartPressed += OnRespawned;
             runner.StartedRunning += OnStartRunnng;
 
             runner.MovedLeft += OnMoveLeft;
@@ -117,6 +116,13 @@ namespace Synovik.Core.Character
             // Shouldn't start skins randomly
             OnSkinChanged(runner.CurrentSkin);
             runner.SkinChanged += OnSkinChanged;
+        }
+
+        private void OnDestroy()
+        {
+            TutorialManager.PlayerRespawned -= OnRespawned;
+            GameManager.GameStopPressed -= OnGameStopPressed;
+            GameManager.GameRestartPressed -= OnRespawned;
         }
 
         void Update()
@@ -236,6 +242,16 @@ namespace Synovik.Core.Character
             }
         }
         
+        private void OnRespawned()
+        {
+            OnStopGame(false);
+        }
+
+        private void OnGameStopPressed()
+        {
+            OnStopGame(true);
+        }
+
         private void OnStartRunnng()
         {
             animator.SetTrigger(runningName);
