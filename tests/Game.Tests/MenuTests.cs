@@ -568,6 +568,12 @@ namespace Game.Tests
             Assert.True(music.AudioSource.isPlaying); // it loops until the game stops
             GameManager.StopGame();
             Assert.False(music.AudioSource.isPlaying);
+
+            // A destroyed controller plays no more.
+            UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType<Synovik.Audio.MusicController>().gameObject);
+            EngineHost.RunFrame();
+            GameManager.StartGame();
+            Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Synovik.Audio.AudioObject>(), sound => sound.AudioSource.isPlaying);
         }
 
         [Fact]

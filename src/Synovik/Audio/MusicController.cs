@@ -14,6 +14,12 @@ namespace Synovik.Audio
             GameManager.GameStopPressed += OnGameStop;
         }
 
+        private void OnDestroy()
+        {
+            GameManager.GameStartPressed -= OnGameStart;
+            GameManager.GameStopPressed -= OnGameStop;
+        }
+
         private void OnGameStart()
         {
             // Loops on the music mixer group until the game stops.
