@@ -210,6 +210,15 @@ namespace Synovik.Core.Character
             Initialize(0, false);
         }
 
+        private void OnDestroy()
+        {
+            if (ManagerSingleton<PlayerDataManager>.IsInstantiated)
+            {
+                ManagerSingleton<PlayerDataManager>.Instance.EquipmentData.WeaponsChanged -= EquipWeapon;
+                ManagerSingleton<PlayerDataManager>.Instance.EquipmentData.SkinChanged -= EquipSkinWithDelay;
+            }
+        }
+
         public void Initialize(int track, bool continueRestart)
         {
             Initialize(track, continueRestart, invicibilityDuration);
