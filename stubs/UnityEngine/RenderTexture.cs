@@ -14,16 +14,19 @@ namespace UnityEngine
             this.height = height;
         }
 
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) =>
+            new RenderTexture(width, height, depthBuffer, format);
+
+        public static void ReleaseTemporary(RenderTexture temp)
+        {
+        }
+
         public int width { get; }
         public int height { get; }
 
         public bool Create()
         {
             return true;
-        }
-
-        public void Release()
-        {
         }
     }
 }

@@ -40,8 +40,8 @@ namespace Synovik.Core.Camera
             tempCamera.cullingMask = outlineLayer;
 
             // create temp render texture
-            RenderTexture tempRendertexture = new RenderTexture(source.width, source.height, 0, RenderTextureFormat.ARGB32);
-            // A new texture is created every frame at the source size and released after the blit.
+            RenderTexture tempRendertexture = RenderTexture.GetTemporary(source.width, source.height, 0, RenderTextureFormat.ARGB32);
+            // A temporary texture at the source size is taken every frame and given back after the blit.
             tempRendertexture.Create();
             
             // render with profided shader
@@ -52,7 +52,7 @@ namespace Synovik.Core.Camera
             Graphics.Blit(tempRendertexture, destination, outlineEffectMaterial);
             
             // release textures
-            tempRendertexture.Release();
+            RenderTexture.ReleaseTemporary(tempRendertexture);
         }
     }
 }
