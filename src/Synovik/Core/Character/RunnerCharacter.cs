@@ -337,6 +337,9 @@ namespace Synovik.Core.Character
                     currentMeleeWeapon.transform.SetParent(currentSkin.HandBone);
                     currentMeleeWeapon.CorrectHandPosition();
                 }
+
+                if (currentRangeWeapon != null)
+                    SwapWeaponPositions(!IsRangeWeaponInHands);
             }
         }
 
@@ -556,6 +559,7 @@ namespace Synovik.Core.Character
             IsRunning = false;
             if (swipeCoroutine != null)
                 StopCoroutine(swipeCoroutine);
+            isPerfomingAfterSwipeHit = false;
             StoppedRunning?.Invoke();
         }
 
@@ -694,7 +698,11 @@ namespace Synovik.Core.Character
             // A new invincibility replaces any running one, so its duration restarts and does not
             // stack.
             if (invincibilityCoroutine != null)
+            {
                 StopCoroutine(invincibilityCoroutine);
+                skinMaterial.SetFloat(blinkPropertyID, 0);
+                skinRenderer.sharedMaterial = skinMaterial;
+            }
 
             if (isShieldEffect)
                 RunnerEffects.ActivateShieldEffect(true);
