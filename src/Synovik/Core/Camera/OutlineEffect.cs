@@ -27,6 +27,13 @@ namespace Synovik.Core.Camera
             
             outlineEffectMaterial = new Material(outlineEffectShader);
         }
+
+        private void OnDestroy()
+        {
+            // Immediate, as this also runs in edit mode.
+            if (tempCamera != null) DestroyImmediate(tempCamera.gameObject);
+            if (outlineEffectMaterial != null) DestroyImmediate(outlineEffectMaterial);
+        }
         
         private void OnRenderImage(RenderTexture source, RenderTexture destination)
         {
