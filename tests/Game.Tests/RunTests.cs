@@ -88,6 +88,16 @@ namespace Game.Tests
             BuildScene(MakeChunk("Straight"));
             Run(0.3f);
 
+            // Mid-swipe processing drops a short move, as a release does.
+            UnityEngine.Object.FindObjectOfType<TouchDetector>().Set("processMidSwipe", true);
+            foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Ended })
+            {
+                EngineHost.SetTouches(new Touch { fingerId = 0, phase = phase, position = new Vector2(phase == TouchPhase.Began ? 500 : 520, 505) });
+                EngineHost.RunFrame();
+            }
+            EngineHost.SetTouches();
+            Assert.Equal(0, runner.CurrentTrack);
+
             Swipe(new Vector2(300, 0));
             EngineHost.RunFor(0.5f);
             Assert.Equal(1, runner.CurrentTrack);
@@ -111,6 +121,32 @@ namespace Game.Tests
             Assert.True(runner.IsSliding);
             EngineHost.RunFor(1.1f); // slidingDuration 1
             Assert.False(runner.IsSliding);
+
+            int stops = 0;
+            runner.SlidingStopped += () => stops++;
+            Swipe(new Vector2(0, -300));
+            Swipe(new Vector2(0, 300)); // a jump ends the slide
+            EngineHost.RunFor(1.1f);
+            Assert.Equal(1, stops);
+        }
+
+        [Fact]
+        public void ARunnerUnloadedWithItsSceneHearsNoMoreSwipesNorStops()
+        {
+            BuildScene(MakeChunk("Straight"));
+            Run(0.3f);
+            RunnerCharacter old = runner;
+            var parameters = old.GetComponent<Animator>().Get<Dictionary<int, object>>("parameters");
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Game");
+            EngineHost.RunFrame();
+            BuildScene(MakeChunk("Straight"));
+            parameters.Clear();
+
+            Run(0.3f);
+            Swipe(new Vector2(0, 300));
+            GameManager.StopGame();
+            Assert.False(old.IsJumping);
+            Assert.Empty(parameters);
         }
 
         [Fact]
@@ -168,6 +204,25 @@ namespace Game.Tests
             Assert.True(deathScreen);
             Assert.True(GameManager.IsPaused);
             Assert.Equal(0f, Time.timeScale);
+        }
+
+        [Fact]
+        public void AVolumetricObstacleLetsTheRunnerThroughTheEnvironmentOnlyWhileInside()
+        {
+            BuildScene(MakeChunk("Straight"));
+            var obstacle = Add<VolumetricObstacle>("Tunnel");
+            BoxCollider box = obstacle.gameObject.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.center = new Vector3(0, 1, 6);
+            box.size = new Vector3(2, 2, 2);
+            Component<VolumetricObstaclePart>(obstacle.gameObject).Set("attachedCollider", box).Set("parentObstacle", obstacle);
+            obstacle.gameObject.SetActive(true);
+            var ignored = (HashSet<(int, int)>)typeof(Physics).GetField("IgnoredLayers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
+            Run(0.5f); // z 6
+            Assert.Contains((0, 9), ignored);
+            EngineHost.RunFor(0.3f); // z 9, out
+            Assert.DoesNotContain((0, 9), ignored);
         }
 
         [Fact]

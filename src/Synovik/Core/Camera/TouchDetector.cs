@@ -51,6 +51,9 @@ namespace Synovik.Core.Camera
                     ProcessSwipe(activeTouches[id], false);
                     activeTouches.Remove(id);
                 }
+
+                // A canceled touch is dropped without a swipe or a tap.
+                if (t.phase == TouchPhase.Canceled) activeTouches.Remove(id);
             }
         }
 
@@ -59,13 +62,11 @@ namespace Synovik.Core.Camera
         {
             Vector2 swipeVector = touchData.LastRecordedPosition - touchData.StartPosition;
 
-            // A failed mid-swipe check still continues, so mid-swipes fire for any movement, even
-            // movement below the minimum distance.
-            if (!IsCorrectSwipe(swipeVector) && !isMidSwipe)
+            if (!IsCorrectSwipe(swipeVector))
             {
                 // Only releases that moved under one pixel count as taps; longer invalid swipes
                 // are dropped.
-                if (swipeVector.magnitude < 1)
+                if (swipeVector.magnitude < 1 && !isMidSwipe)
                     TouchDetected?.Invoke(touchData.StartPosition);
                 
                 return false;

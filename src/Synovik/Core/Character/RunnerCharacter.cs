@@ -150,6 +150,7 @@ namespace Synovik.Core.Character
         private Weapon currentRangeWeapon;
         private List<Coroutine> activeBoostersCoroutines;
         private Coroutine swipeCoroutine;
+        private Coroutine slidingCoroutine;
 
         //sliding
         private float slidingStartTime;
@@ -207,6 +208,15 @@ namespace Synovik.Core.Character
 
             blockedTracks = new HashSet<int>();
             Initialize(0, false);
+        }
+
+        private void OnDestroy()
+        {
+            if (ManagerSingleton<PlayerDataManager>.IsInstantiated)
+            {
+                ManagerSingleton<PlayerDataManager>.Instance.EquipmentData.WeaponsChanged -= EquipWeapon;
+                ManagerSingleton<PlayerDataManager>.Instance.EquipmentData.SkinChanged -= EquipSkinWithDelay;
+            }
         }
 
         public void Initialize(int track, bool continueRestart)
@@ -327,6 +337,9 @@ namespace Synovik.Core.Character
                     currentMeleeWeapon.transform.SetParent(currentSkin.HandBone);
                     currentMeleeWeapon.CorrectHandPosition();
                 }
+
+                if (currentRangeWeapon != null)
+                    SwapWeaponPositions(!IsRangeWeaponInHands);
             }
         }
 
@@ -546,6 +559,7 @@ namespace Synovik.Core.Character
             IsRunning = false;
             if (swipeCoroutine != null)
                 StopCoroutine(swipeCoroutine);
+            isPerfomingAfterSwipeHit = false;
             StoppedRunning?.Invoke();
         }
 
@@ -612,7 +626,7 @@ namespace Synovik.Core.Character
 
             if (IsSliding)
             {
-                StopCoroutine(SlidingAction());
+                StopCoroutine(slidingCoroutine);
                 OnSlidingStop();
             }
 
@@ -640,7 +654,7 @@ namespace Synovik.Core.Character
             {
                 slidingStartTime = Time.time;
                 Slided?.Invoke();
-                StartCoroutine(SlidingAction());
+                slidingCoroutine = StartCoroutine(SlidingAction());
             }
             else
             {
@@ -684,7 +698,11 @@ namespace Synovik.Core.Character
             // A new invincibility replaces any running one, so its duration restarts and does not
             // stack.
             if (invincibilityCoroutine != null)
+            {
                 StopCoroutine(invincibilityCoroutine);
+                skinMaterial.SetFloat(blinkPropertyID, 0);
+                skinRenderer.sharedMaterial = skinMaterial;
+            }
 
             if (isShieldEffect)
                 RunnerEffects.ActivateShieldEffect(true);
@@ -728,7 +746,7 @@ namespace Synovik.Core.Character
 
             // Entering an obstacle turns collisions off at once. Leaving only restores them if
             // nothing else still holds them off.
-            SetObstacleCollisionMask(!isEntered);
+            SetObstacleCollisionMask(isEntered);
         }
 
         private void SetObstacleCollisionMask(bool setInvincible, bool forceAction = false)
