@@ -50,6 +50,11 @@ namespace UnityEngine
             PlayerLoop.PendingDestroys.Add(obj);
         }
 
+        public static void DestroyImmediate(Object obj)
+        {
+            if (obj) PlayerLoop.DestroyNow(obj);
+        }
+
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;

@@ -21,6 +21,8 @@ namespace UnityEngine.SceneManagement
         internal SceneData data;
 
         public string name => data?.name;
+
+        public bool IsValid() => data != null && SceneManager.Loaded.Contains(data);
     }
 
     public class SceneManager
@@ -63,6 +65,8 @@ namespace UnityEngine.SceneManagement
 
         public static Scene CreateScene(string sceneName)
         {
+            // As in the engine, a second loaded scene of the same name is refused.
+            if (Loaded.Any(s => s.name == sceneName)) throw new System.ArgumentException("A scene named " + sceneName + " already exists.");
             var scene = new SceneData { name = sceneName };
             Loaded.Add(scene);
             return new Scene { data = scene };

@@ -104,6 +104,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DestroyingAllPoolsDestroysTheirObjectsAndTheNextSpawnMakesANewPool()
+        {
+            var prefab = EngineHost.CreateAsset("Coin").AddComponent<PoolableObject>();
+            var idle = prefab.Spawn();
+            var held = prefab.Spawn(Vector3.zero, new GameObject("Chunk").transform);
+            idle.Destroy();
+
+            ObjectPool.DestroyAllPools();
+            Assert.True(idle == null);
+            var again = prefab.Spawn(); // the pool scene is made once
+            Assert.NotSame(idle, again);
+            held.Destroy(); // through its destroyed pool
+            Assert.False(held.gameObject.activeSelf);
+
+            var parent = new GameObject("Run");
+            ObjectPool.Init(parent);
+            var bullet = EngineHost.CreateAsset("Bullet").AddComponent<PoolableObject>().Spawn();
+            Assert.Same(parent.transform, bullet.ObjectPool.transform.parent);
+        }
+
+        [Fact]
         public void PoolableObjectReturnsToItsPoolAfterTheDelayOnScaledTime()
         {
             var spawned = EngineHost.CreateAsset("Bullet").AddComponent<PoolableObject>().Spawn(Vector3.zero);

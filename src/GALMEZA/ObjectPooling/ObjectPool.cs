@@ -28,7 +28,7 @@ namespace GALMEZA.ObjectPooling {
 		}
 
 		public static void Init(string poolSceneName) {
-			poolScene = SceneManager.CreateScene(poolSceneName);
+			if (!poolScene.IsValid()) poolScene = SceneManager.CreateScene(poolSceneName);
 			pools = new Dictionary<string, ObjectPool>();
 		}
 
@@ -56,7 +56,8 @@ namespace GALMEZA.ObjectPooling {
 				// If there is no pool, create one
 				pool = new GameObject(poolName).AddComponent<ObjectPool>();
 
-				SceneManager.MoveGameObjectToScene(pool.gameObject, poolScene);
+				if (runtimeParent) pool.transform.SetParent(runtimeParent.transform);
+				else SceneManager.MoveGameObjectToScene(pool.gameObject, poolScene);
 				pool.objectToSpawn = prefab;
 				pools.Add(poolName, pool);
 			}
@@ -126,6 +127,7 @@ namespace GALMEZA.ObjectPooling {
 		public void DestroyPool() {
 			objects = null;
 			inUse = null;
+			DestroyImmediate(gameObject);
 		}
 
 		// Disable all objects which are used in this pool (including it's children)
