@@ -219,6 +219,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFrozenEnemyKickedToDeathComesBackFromItsPoolUndissolved()
+        {
+            Chunk chunk = MakeChunk("Enemies");
+            Enemy prefab = MakeEnemy(DestructionLogic.Common).Set("hasDeathKick", true).Set("deathKickDuration", 0.1f).Set("dissolveName", "_Dissolve");
+            chunk.enemyArray = new[] { new EnemyEntry { enemy = prefab, relativePosition = 0.5f } };
+            BuildScene(chunk);
+            Enemy enemy = Enemies().Single();
+            enemy.Freeze();
+            enemy.Kill();
+            EngineHost.RunFor(0.5f);
+            Assert.False(enemy.gameObject.activeSelf);
+
+            Assert.Same(enemy, prefab.Spawn());
+            enemy.Freeze();
+            Assert.Equal(0f, enemy.Get<Material>("frozenMaterialInstance").Get<Dictionary<int, object>>("properties")[Shader.PropertyToID("_Dissolve")]);
+        }
+
+        [Fact]
         public void PickingUpEachKindOfBoosterActivatesItAndATimedOneEndsAfterItsDuration()
         {
             Chunk chunk = MakeChunk("Boosters");

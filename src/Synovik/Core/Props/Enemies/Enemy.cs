@@ -145,6 +145,7 @@ namespace Synovik.Core.Props.Enemies
                     material.SetFloat(dissolveName, 0f);
                 }
             }
+            frozenMaterialInstance.SetFloat(dissolveName, 0f);
             freezeParticles.Stop();
         }
 
