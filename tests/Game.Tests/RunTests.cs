@@ -329,6 +329,28 @@ namespace Game.Tests
             Assert.StartsWith("Straight", GameManager.GeneratedChunks[0].name);
         }
 
+        [Fact]
+        public void AMiddleTutorialStepThatWaitsForNoActionCompletesOnExitWithoutFailing()
+        {
+            player.TutorialPassed = false;
+            Chunk tutorial = MakeChunk("Tutorial");
+            var step = Component<TutorialElement>(EngineHost.CreateAsset("Step"));
+            step.transform.SetParent(tutorial.transform, false);
+            step.transform.localPosition = new Vector3(0, 1, 5);
+            BoxCollider trigger = step.gameObject.AddComponent<BoxCollider>();
+            trigger.isTrigger = true;
+            trigger.size = new Vector3(9, 2, 1);
+            step.Set("attachedCollider", trigger).Set("failsTutorial", true).Set("timeSlow", 1f)
+                .Set("inputDirection", CharacterPlayerController.InputDirection.Up);
+            BuildScene(MakeChunk("Straight"), tutorial);
+            int respawns = 0;
+            TutorialManager.PlayerRespawned += () => respawns++;
+
+            Run(1f);
+            Assert.Equal(0, respawns);
+            Assert.True(runner.transform.position.z > 10);
+        }
+
         // ---------------------------------------------------------------- rules
 
         [Fact]

@@ -104,6 +104,7 @@ namespace Synovik.Core.Props
             if (!altersInputDirection)
             {
                 OnTaskComplete();
+                return;
             }
 
             // If the task already finished while the element was inside, it is inactive and exit
