@@ -130,6 +130,8 @@ namespace Game.Tests
 
             Assert.True(events >= 3);
             Assert.Equal(coinsBefore + 2 * events, run.CoinsPicked);
+            var collected = (Currency)world.Get<Currency>("coinPrefab").Spawn(); // back from its pool
+            Assert.False(collected.Get<GameObject>("shineObject").activeSelf);
         }
 
         [Fact]

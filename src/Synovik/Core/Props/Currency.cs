@@ -63,6 +63,12 @@ namespace Synovik.Core.Props
             transform.rotation = Quaternion.Euler(0.0f, RotateAngle, 0.0f);
         }
 
+        private void OnDisable()
+        {
+            // Going back to the pool stops CoinPickupEffect before it turns the shine off.
+            if (shineObject != null) shineObject.SetActive(false);
+        }
+
         private void OnTriggerEnter(Collider other)
         {
             if (other.GetComponent<RunnerCharacter>() != null)
