@@ -305,9 +305,9 @@ namespace Synovik.Core
 			DifficultyCoefficent = 0f;
 			instance.currentRunDuration = 0f;
 
-			// Only the delayed StartRun is cancelled. SecondTransition and OpenDoor can still fire
-			// after stopping.
-			instance.CancelInvoke("StartRun");
+			// Cancels the delayed StartRun, SecondTransition, OpenDoor and death screen, so none of
+			// them fires after stopping.
+			instance.CancelInvoke();
 			ResetPlayerPosition();
 
 			// Restores the time scale, since the game may be stopped while paused on the death
