@@ -51,7 +51,8 @@ namespace Synovik.Core.Props.Obstacles
         /// </summary>
         public virtual void ResetState()
         {
-            // Only idle is set, so a pending action trigger can still fire after a reset.
+            // Clearing a pending action trigger keeps the reset obstacle idle.
+            animator.ResetTrigger(actionState);
             animator.SetTrigger(idleState);
         }
         
