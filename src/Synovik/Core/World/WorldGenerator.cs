@@ -360,6 +360,7 @@ namespace Synovik.Core.World
 			if (chunksToDespawn.Remove(despawnEntry))
 			{
 				generatedChunks.Remove(despawnEntry.SpawnedChunk);
+				dynamicObstaclesWaitList.RemoveAll(despawnEntry.SpawnedChunk.ParentedDynamicObstacles.Contains);
 				despawnEntry.SpawnedChunk.DestoryParentedProps();
 				despawnEntry.SpawnedChunk.Destroy();
 			}
@@ -617,8 +618,8 @@ namespace Synovik.Core.World
 
 			foreach (DynamicObstacleEntry dynamicObstacleEntry in chunk.DynamicObstacles)
 			{
-				if (dynamicObstacleEntry.DynamicObstacle == null &&
-				    string.IsNullOrEmpty(dynamicObstacleEntry.DynamicObstacleName))
+				if (useHashesOverPrefabs && !dynamicObstacleDictionary.ContainsKey(dynamicObstacleEntry.DynamicObstacleName ?? "") ||
+				    !useHashesOverPrefabs && dynamicObstacleEntry.DynamicObstacle == null)
 				{
 					continue;
 				}
@@ -794,7 +795,7 @@ namespace Synovik.Core.World
             // Clears the blockers after the turn, in contrast to RotateWorld, which set the
             // left or right blocker for the duration of the turn.
             GameManager.PlayerCharacter.SetTrackBlockers(false, false, false);
-			GameManager.PlayerCharacter.transform.rotation.eulerAngles.SetY(expectedPlayerRotation);
+			GameManager.PlayerCharacter.transform.rotation = Quaternion.Euler(GameManager.PlayerCharacter.transform.rotation.eulerAngles.SetY(expectedPlayerRotation));
 			GameManager.PlayerCharacter.MovementOverriden = false;
         }
 
