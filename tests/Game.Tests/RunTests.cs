@@ -166,6 +166,8 @@ namespace Game.Tests
 
             Assert.True(events >= 3);
             Assert.Equal(coinsBefore + 2 * events, run.CoinsPicked);
+            var collected = (Currency)world.Get<Currency>("coinPrefab").Spawn(); // back from its pool
+            Assert.False(collected.Get<GameObject>("shineObject").activeSelf);
         }
 
         [Fact]
@@ -274,6 +276,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFrozenEnemyKickedToDeathComesBackFromItsPoolUndissolved()
+        {
+            Chunk chunk = MakeChunk("Enemies");
+            Enemy prefab = MakeEnemy(DestructionLogic.Common).Set("hasDeathKick", true).Set("deathKickDuration", 0.1f).Set("dissolveName", "_Dissolve");
+            chunk.enemyArray = new[] { new EnemyEntry { enemy = prefab, relativePosition = 0.5f } };
+            BuildScene(chunk);
+            Enemy enemy = Enemies().Single();
+            enemy.Freeze();
+            enemy.Kill();
+            EngineHost.RunFor(0.5f);
+            Assert.False(enemy.gameObject.activeSelf);
+
+            Assert.Same(enemy, prefab.Spawn());
+            enemy.Freeze();
+            Assert.Equal(0f, enemy.Get<Material>("frozenMaterialInstance").Get<Dictionary<int, object>>("properties")[Shader.PropertyToID("_Dissolve")]);
+        }
+
+        [Fact]
         public void PickingUpEachKindOfBoosterActivatesItAndATimedOneEndsAfterItsDuration()
         {
             Chunk chunk = MakeChunk("Boosters");
@@ -364,6 +384,28 @@ namespace Game.Tests
             Assert.True(player.TutorialPassed);
             GameManager.StopGame();
             Assert.StartsWith("Straight", GameManager.GeneratedChunks[0].name);
+        }
+
+        [Fact]
+        public void AMiddleTutorialStepThatWaitsForNoActionCompletesOnExitWithoutFailing()
+        {
+            player.TutorialPassed = false;
+            Chunk tutorial = MakeChunk("Tutorial");
+            var step = Component<TutorialElement>(EngineHost.CreateAsset("Step"));
+            step.transform.SetParent(tutorial.transform, false);
+            step.transform.localPosition = new Vector3(0, 1, 5);
+            BoxCollider trigger = step.gameObject.AddComponent<BoxCollider>();
+            trigger.isTrigger = true;
+            trigger.size = new Vector3(9, 2, 1);
+            step.Set("attachedCollider", trigger).Set("failsTutorial", true).Set("timeSlow", 1f)
+                .Set("inputDirection", CharacterPlayerController.InputDirection.Up);
+            BuildScene(MakeChunk("Straight"), tutorial);
+            int respawns = 0;
+            TutorialManager.PlayerRespawned += () => respawns++;
+
+            Run(1f);
+            Assert.Equal(0, respawns);
+            Assert.True(runner.transform.position.z > 10);
         }
 
         // ---------------------------------------------------------------- rules
