@@ -57,9 +57,12 @@ namespace UIC
                     if(Math.Abs((extension.Core.GetComponent<RectTransform>().rect.width / extension.Core.GetComponent<RectTransform>().rect.height) - _ratio) < _accuracy)
                     {
                         // Scale is multiplied, not set, so running Init again compounds it.
-                        extension.transform.localScale = new Vector2(extension.transform.localScale.x * _xMultiplier, extension.transform.localScale.y * _yMultiplier);
+                        extension.transform.localScale = new Vector3(extension.transform.localScale.x * _xMultiplier, extension.transform.localScale.y * _yMultiplier, extension.transform.localScale.z);
                         if (_customRect)
-                            extension.GetComponent<RectTransform>().rect.Set(_rectX, _rectY, _rectWidth, _rectHeight);
+                        {
+                            extension.GetComponent<RectTransform>().anchoredPosition = new Vector2(_rectX, _rectY);
+                            extension.GetComponent<RectTransform>().sizeDelta = new Vector2(_rectWidth, _rectHeight);
+                        }
                         if (_layoutGroupChanged && _layoutGroup != null)
                         {
                             _layoutGroup.padding.bottom = _layoutBottom;

@@ -119,7 +119,7 @@ namespace UIC
         public void ResetStack()
         {
             Hide();
-            ShowScreen(_defaultScreen);
+            ShowScreen(_defaultScreenId);
         }
 
         public void ResetStack(UIScreen screen)
@@ -130,7 +130,7 @@ namespace UIC
             else
             {
                 UICWarinigMessage("ResetStack(Null), maybe you should use ResetStack() instead?");
-                ShowScreen(_defaultScreen);
+                ShowScreen(_defaultScreenId);
             }
         }
 

@@ -130,5 +130,7 @@ namespace UnityEngine
     public sealed class RectTransform : Transform
     {
         public Rect rect { get; internal set; }
+        public Vector2 anchoredPosition { get; set; }
+        public Vector2 sizeDelta { get; set; }
     }
 }

@@ -81,6 +81,30 @@ namespace Game.Tests
             offerButton.onClick.Invoke();
             Assert.Same(offer, popups.CurrentScreen);
             Assert.Same(shop, core.CurrentScreen);
+
+            popups.Set("_defaultScreen", null).ResetStack(); // with no default screen, the first one
+            Assert.Same(none, popups.CurrentScreen);
+        }
+
+        [Fact]
+        public void IpadFitterScalesAndPlacesItsScreenOnAMatchingAspectRatio()
+        {
+            var core = SceneKit.Add<UICore>("Core");
+            var size = new Rect();
+            size.Set(0, 0, 1536, 2048);
+            typeof(RectTransform).GetProperty("rect").SetValue(core.gameObject.AddComponent<RectTransform>(), size);
+            var screen = Screen<UIScreen>("Tablet", core.transform);
+            var entry = System.Activator.CreateInstance(typeof(IpadFitter).GetNestedType("ContentFitEntry", System.Reflection.BindingFlags.NonPublic), true)
+                .Set("_xMultiplier", 0.5f).Set("_customRect", true).Set("_rectX", 10f).Set("_rectY", 20f).Set("_rectWidth", 300f).Set("_rectHeight", 400f);
+            var entries = System.Array.CreateInstance(entry.GetType(), 1);
+            entries.SetValue(entry, 0);
+            screen.Set("_extensions", new ScreenLogicExtension[] { screen.gameObject.AddComponent<IpadFitter>().Set("_entrys", entries) });
+            var rect = screen.gameObject.AddComponent<RectTransform>();
+            core.Set("_screens", new[] { screen }).Set("_defaultScreen", screen).Set("_groupElements", new ScreenGroupElement[0]);
+            core.gameObject.SetActive(true);
+
+            Assert.Equal(new Vector3(0.5f, 1, 1), rect.localScale);
+            Assert.Equal((new Vector2(10, 20), new Vector2(300, 400)), (rect.anchoredPosition, rect.sizeDelta));
         }
 
         [Fact]
