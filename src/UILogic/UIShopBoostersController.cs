@@ -43,6 +43,8 @@ namespace UILogic
         public override void UpdateUI()
         {
             base.UpdateUI();
+            if (_shop == null)
+                return;
 
             int index = 0;
 

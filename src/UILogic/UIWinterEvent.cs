@@ -40,9 +40,7 @@ namespace UILogic {
                     if (_randomParent != null) {
                         _winterEvent.transform.SetParent(_randomParent);
                     } else {
-                        // With no _randomParent this moves the component's own transform three
-                        // levels up, even when _winterEvent is set.
-                        transform.SetParent(transform.parent.parent.parent);
+                        _winterEvent.transform.SetParent(_winterEvent.transform.parent.parent.parent);
                     }
                 } else {
                     transform.SetAsLastSibling();

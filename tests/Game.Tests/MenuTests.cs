@@ -162,6 +162,10 @@ namespace Game.Tests
             var booster = ScriptableObject.CreateInstance<CoinsBoost>().Set("ID", 7).Set("price", 100).Set("_name", new LanguageData()).Set("_description", new LanguageData());
             var cheap = new DiamondsForGold().Set("diamonds", 10).Set("gold", 1000);
             var dear = new DiamondsForGold().Set("diamonds", 50).Set("gold", 9000);
+            var noShop = Screen("noShop");
+            Ext<UIShopBoostersController>(noShop);
+            Core(Screen(), noShop);
+            noShop.ShowSelf(); // with no shop in the scene it lists no boosters
             var shop = MakeShop();
             shop.AllInGameWeapons.Add(sword);
             shop.AllInGameSkins.Add(skin);
@@ -252,6 +256,11 @@ namespace Game.Tests
             ManagerSingleton<UIDataManager>.Instance = new UIDataManager();
             var tiles = Screen("tiles");
             var winter = Ext<UIWinterEvent>(tiles).Set("_randomParent", new GameObject("hidden").transform);
+            Transform menu = new GameObject("menu").transform, tile = new GameObject("tile").transform;
+            tile.SetParent(new GameObject("row").transform);
+            tile.parent.SetParent(new GameObject("list").transform);
+            tile.parent.parent.SetParent(menu);
+            Ext<UIWinterEvent>(tiles).Set("_winterEvent", tile.gameObject).Set("_randomParent", null);
             Core(tiles);
             var santa = Item(9, EquipmentInfo.EquipmentType.Skin, 500, Currency.CurrencyType.Coin);
             Player.EquipmentData.AddEquipment(santa);
@@ -261,6 +270,8 @@ namespace Game.Tests
                 new UnityEngine.Purchasing.PayoutDefinition(UnityEngine.Purchasing.PayoutType.Item, "", 1, "Santa"))));
             Assert.True(santa.HasBeenBought);
             Assert.Equal(Vector3.zero, winter.Get<GameObject>("_winterEvent").transform.localScale);
+            Assert.Same(menu, tile.parent); // with no random parent, the tile moves three levels up
+            Assert.Null(tiles.transform.parent);
             Assert.True(ManagerSingleton<UIDataManager>.Instance.WinterEventBought); // UIDataManager saves it
         }
 
@@ -518,6 +529,12 @@ namespace Game.Tests
             Assert.Same(waitScreen, core.CurrentScreen);
             EngineHost.RunFor(0.2f);
             Assert.Same(main, core.CurrentScreen);
+            Assert.Equal(1, timeOuts());
+            waiting.ShowDefault();
+            EngineHost.RunFor(1f);
+            waiting.ShowDefault(); // shown again: the time-out counts from here
+            EngineHost.RunFor(1.5f);
+            Assert.Same(waitScreen, core.CurrentScreen);
             Assert.Equal(1, timeOuts());
         }
 

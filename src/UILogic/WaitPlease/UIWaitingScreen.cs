@@ -23,15 +23,16 @@ namespace UILogic.WaitPlease {
         private IEnumerator _waiting;
 
         public void ShowDefault() {
-            // Each call starts a new timer and stores only the newest, so earlier timers cannot be
-            // stopped any more.
+            // Each call stops the earlier timer and starts a new one.
             Parent.ShowSelf();
+            Hide();
             _waiting = Waiting(_defaultTimeOut);
             StartCoroutine(_waiting);
         }
 
         public void Show(float time) {
             Parent.ShowSelf();
+            Hide();
             _waiting = Waiting(time);
             StartCoroutine(_waiting);
         }
