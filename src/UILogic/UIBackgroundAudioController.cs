@@ -20,15 +20,19 @@ namespace UILogic {
 
         private IEnumerator _picker;
         private bool _isPlaying;
+        private Action _onVolumeChanged;
 
         private void Awake() {
             _source.volume = ManagerSingleton<SettingsManager>.Instance.MusicVolume;
 
-            // The lambda is never unsubscribed, so it keeps referencing _source after this object
-            // is destroyed.
-            ManagerSingleton<SettingsManager>.Instance.VolumeSettingsChanged += () => {
+            // The lambda is unsubscribed when this object is destroyed.
+            ManagerSingleton<SettingsManager>.Instance.VolumeSettingsChanged += _onVolumeChanged = () => {
                 _source.volume = ManagerSingleton<SettingsManager>.Instance.MusicVolume;
             };
+        }
+
+        private void OnDestroy() {
+            ManagerSingleton<SettingsManager>.Instance.VolumeSettingsChanged -= _onVolumeChanged;
         }
 
         private IEnumerator AudioPicker() {

@@ -444,6 +444,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ScreensAndAudioOfAReplacedScene_LeaveNoHandlersOnEventsThatOutliveIt()
+        {
+            RunScene();
+            var statistics = GameManager.GameStatistics;
+            var play = Active(Screen("play"));
+            var owners = new List<Component> { Ext<UILogic.Tutorial.UITutorialHelper>(play), Ext<Synovik.UI.UILogic.PMBonusIndicator>(play),
+                Ext<Synovik.UI.UILogic.UIDefeatBoxController>(play), Ext<Synovik.UI.UILogic.UIPLNotificationsController>(play) };
+            var music = SceneKit.Add<UIBackgroundAudioController>("music");
+            var clicks = SceneKit.Fill(SceneKit.Add<Synovik.UI.UIAudioController>("clicks"));
+            foreach (var audio in new Component[] { music, clicks })
+                owners.Add(Active(audio.Set("_source", audio.gameObject.AddComponent<AudioSource>())));
+            Core(Screen(), play);
+
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Menu");
+            EngineHost.RunFrame();
+            var events = new object[] { typeof(GameManager), "PlayerDied", typeof(GameManager), "GameStopPressed", typeof(TutorialElement), "TutorialElementEntered",
+                typeof(TutorialElement), "TutorialElementFinished", typeof(TutorialElement), "TutorialEnded", typeof(Achievement), "AchievementCompleted",
+                statistics, "RateChanged", ManagerSingleton<SettingsManager>.Instance, "VolumeSettingsChanged" };
+            for (int i = 0; i < events.Length; i += 2)
+            {
+                var owner = events[i] as Type ?? events[i].GetType();
+                var handlers = (Delegate)owner.GetField((string)events[i + 1], BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                    .GetValue(events[i] is Type ? null : events[i]);
+                Assert.DoesNotContain(handlers?.GetInvocationList() ?? new Delegate[0], handler => owners.Any(o => ReferenceEquals(o, handler.Target)));
+            }
+        }
+
+        [Fact]
         public void TasksAchievementsAndEvents_ListTheirEntries_CollectPaysAReachedLevel_AndTheEventPrizeIsShown()
         {
             var coinTask = Task<DayTaskInfo>(1, 5, 10);

@@ -32,6 +32,7 @@ namespace Synovik.UI
         }
 
         [SerializeField] private AudioSource _source;
+        private System.Action _onVolumeChanged;
         [SerializeField] private UIButtonAudioEntry[] _entrys;
 
         private void Awake()
@@ -46,12 +47,16 @@ namespace Synovik.UI
         void Start()
         {
             _source.volume = SettingsManager.Instance.SoundVolume;
-            // The lambda is never unsubscribed, so the settings manager keeps a reference to this
-            // controller.
-            SettingsManager.Instance.VolumeSettingsChanged += () =>
+            // The lambda is unsubscribed when this controller is destroyed.
+            SettingsManager.Instance.VolumeSettingsChanged += _onVolumeChanged = () =>
             {
                 _source.volume = SettingsManager.Instance.SoundVolume;
             };
+        }
+
+        private void OnDestroy()
+        {
+            SettingsManager.Instance.VolumeSettingsChanged -= _onVolumeChanged;
         }
 
         public void Play(AudioClip clip)

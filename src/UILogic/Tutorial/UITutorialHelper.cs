@@ -23,12 +23,19 @@ namespace UILogic.Tutorial
         public override void Init(UIScreen screen)
         {
             base.Init(screen);
-            // These are static event subscriptions and are never removed here, so calling Init
-            // twice would run each handler twice.
+            // These static event subscriptions are removed when this object is destroyed.
             TutorialElement.TutorialElementEntered += Play;
             TutorialElement.TutorialElementFinished += UnPlay;
             GameManager.GameStopPressed += DlyaDaunov;
             TutorialElement.TutorialEnded += TutorialEnded;
+        }
+
+        private void OnDestroy()
+        {
+            TutorialElement.TutorialElementEntered -= Play;
+            TutorialElement.TutorialElementFinished -= UnPlay;
+            GameManager.GameStopPressed -= DlyaDaunov;
+            TutorialElement.TutorialEnded -= TutorialEnded;
         }
 
         public override void Show()

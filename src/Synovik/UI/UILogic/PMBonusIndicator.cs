@@ -17,6 +17,11 @@ namespace Synovik.UI.UILogic
             GameStatistics.RateChanged += UpdateUI;
         }
 
+        private void OnDestroy()
+        {
+            GameStatistics.RateChanged -= UpdateUI;
+        }
+
         public override void UpdateUI()
         {
 

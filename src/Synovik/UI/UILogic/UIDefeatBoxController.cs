@@ -71,6 +71,11 @@ namespace Synovik.UI.UILogic
             
         }
 
+        private void OnDestroy()
+        {
+            GameManager.PlayerDied -= OnPlayerCharacterOnDied;
+        }
+
         private void OnPlayerCharacterOnDied()
         {
             // With no second screen set, or one that is inactive, death opens the defeat box;

@@ -37,6 +37,11 @@ namespace Synovik.UI.UILogic
             Achievement.AchievementCompleted += ShowNotification;
         }
 
+        private void OnDestroy()
+        {
+            Achievement.AchievementCompleted -= ShowNotification;
+        }
+
         public override void Show()
         {
             base.Show();
