@@ -90,15 +90,19 @@ namespace UILogic {
         }
 
         /// <summary>
-        /// Every Show that finds a manager subscribes again; these handlers are never removed.
+        /// Every Show that finds a manager subscribes again, after dropping the earlier handlers.
         /// </summary>
         private void ConnectGameManager() {
+            GameManager.GameStatistics.CoinCollectedEvent -= UpdateCoins;
             GameManager.GameStatistics.CoinCollectedEvent += UpdateCoins;
+            GameManager.GameStatistics.DiamondCollectedEvent -= UpdateDiamonds;
             GameManager.GameStatistics.DiamondCollectedEvent += UpdateDiamonds;
+            GameManager.PlayerCharacter.HealthChanged -= UpdateHPBoxes;
             GameManager.PlayerCharacter.HealthChanged += UpdateHPBoxes;
 
             // Score updates are hooked only when a rating label is assigned.
             if (_rating != null) {
+                GameManager.GameRatingChanged -= UpdateRating;
                 GameManager.GameRatingChanged += UpdateRating;
             }
         }
@@ -112,6 +116,9 @@ namespace UILogic {
                 UpdateCoins();
                 UpdateDiamonds();
                 UpdateHPBoxes();
+                if (_rating != null) {
+                    UpdateRating();
+                }
 
                 CancelInvoke(nameof(FindGameManager));
             }

@@ -38,7 +38,9 @@ namespace Synovik.UI.UILogic
             _anim.enabled = true;
             _anim.Play(_showKey);
             // The hint stays for _animTime seconds, then plays its hide animation and disables the
-            // animator after _hideAnimTime.
+            // animator after _hideAnimTime; an earlier pending hide is cancelled.
+            CancelInvoke(nameof(HideMessage));
+            CancelInvoke("HideAnim");
             Invoke(nameof(HideMessage), _animTime);
         }
 

@@ -18,6 +18,7 @@ namespace Synovik.UI.UILogic
 
         private float _duration;
         private float _start;
+        private Coroutine _decreaser;
 
         public override void Show()
         {
@@ -34,19 +35,19 @@ namespace Synovik.UI.UILogic
         {
             gameObject.SetActive(true);
             _bonusIcon.sprite = booster.Avatar;
-            // Stopping by name does not stop a coroutine started from an enumerator, so an earlier
-            // decreaser may still be running.
-            StopCoroutine("SliderDecreaser");
+            if (_decreaser != null)
+                StopCoroutine(_decreaser);
             _duration = duration;
             _start = Time.time;
-            StartCoroutine(SliderDecreaser(duration));
+            _decreaser = StartCoroutine(SliderDecreaser(duration));
             _anim.Play("Show");
         }
 
         public void EndShow()
         {
             _anim.Play("Hide");
-            StopCoroutine("SliderDecreaser");
+            if (_decreaser != null)
+                StopCoroutine(_decreaser);
         }
 
         private IEnumerator SliderDecreaser(float duration)

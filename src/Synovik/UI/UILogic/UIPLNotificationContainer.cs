@@ -17,6 +17,7 @@ namespace Synovik.UI.UILogic
         [SerializeField] private float _duration;
 
         private UIPLNotificationsController _controller;
+        private Coroutine _hide;
 
         public void Init(UIPLNotificationsController controller)
         {
@@ -35,10 +36,10 @@ namespace Synovik.UI.UILogic
             }
 
             _anim.Play("Show");
-            // A new enumerator is not the running one, so an earlier hide timer keeps going and
-            // can hide a later message early.
-            StopCoroutine(HideHelper());
-            StartCoroutine(HideHelper());
+            // An earlier hide timer is stopped, so it cannot hide this message early.
+            if (_hide != null)
+                StopCoroutine(_hide);
+            _hide = StartCoroutine(HideHelper());
         }
 
         public void Show(string message)
@@ -47,8 +48,9 @@ namespace Synovik.UI.UILogic
             _message.text = message;
 
             _anim.Play("Show");
-            StopCoroutine(HideHelper());
-            StartCoroutine(HideHelper());
+            if (_hide != null)
+                StopCoroutine(_hide);
+            _hide = StartCoroutine(HideHelper());
         }
 
         public override void Hide()
