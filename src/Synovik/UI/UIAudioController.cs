@@ -32,8 +32,8 @@ namespace Synovik.UI
         }
 
         [SerializeField] private AudioSource _source;
-        private System.Action _onVolumeChanged;
         [SerializeField] private UIButtonAudioEntry[] _entrys;
+        private System.Action _onVolumeChanged;
 
         private void Awake()
         {
