@@ -162,6 +162,10 @@ namespace Game.Tests
             var booster = ScriptableObject.CreateInstance<CoinsBoost>().Set("ID", 7).Set("price", 100).Set("_name", new LanguageData()).Set("_description", new LanguageData());
             var cheap = new DiamondsForGold().Set("diamonds", 10).Set("gold", 1000);
             var dear = new DiamondsForGold().Set("diamonds", 50).Set("gold", 9000);
+            var noShop = Screen("noShop");
+            Ext<UIShopBoostersController>(noShop);
+            Core(Screen(), noShop);
+            noShop.ShowSelf(); // with no shop in the scene it lists no boosters
             var shop = MakeShop();
             shop.AllInGameWeapons.Add(sword);
             shop.AllInGameSkins.Add(skin);
@@ -255,6 +259,11 @@ namespace Game.Tests
             ManagerSingleton<UIDataManager>.Instance = new UIDataManager();
             var tiles = Screen("tiles");
             var winter = Ext<UIWinterEvent>(tiles).Set("_randomParent", new GameObject("hidden").transform);
+            Transform menu = new GameObject("menu").transform, tile = new GameObject("tile").transform;
+            tile.SetParent(new GameObject("row").transform);
+            tile.parent.SetParent(new GameObject("list").transform);
+            tile.parent.parent.SetParent(menu);
+            Ext<UIWinterEvent>(tiles).Set("_winterEvent", tile.gameObject).Set("_randomParent", null);
             Core(tiles);
             var santa = Item(9, EquipmentInfo.EquipmentType.Skin, 500, Currency.CurrencyType.Coin);
             Player.EquipmentData.AddEquipment(santa);
@@ -264,6 +273,8 @@ namespace Game.Tests
                 new UnityEngine.Purchasing.PayoutDefinition(UnityEngine.Purchasing.PayoutType.Item, "", 1, "Santa"))));
             Assert.True(santa.HasBeenBought);
             Assert.Equal(Vector3.zero, winter.Get<GameObject>("_winterEvent").transform.localScale);
+            Assert.Same(menu, tile.parent); // with no random parent, the tile moves three levels up
+            Assert.Null(tiles.transform.parent);
             Assert.True(ManagerSingleton<UIDataManager>.Instance.WinterEventBought); // UIDataManager saves it
         }
 
@@ -436,6 +447,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ScreensAndAudioOfAReplacedScene_LeaveNoHandlersOnEventsThatOutliveIt()
+        {
+            RunScene();
+            var statistics = GameManager.GameStatistics;
+            var play = Active(Screen("play"));
+            var owners = new List<Component> { Ext<UILogic.Tutorial.UITutorialHelper>(play), Ext<Synovik.UI.UILogic.PMBonusIndicator>(play),
+                Ext<Synovik.UI.UILogic.UIDefeatBoxController>(play), Ext<Synovik.UI.UILogic.UIPLNotificationsController>(play) };
+            var music = SceneKit.Add<UIBackgroundAudioController>("music");
+            var clicks = SceneKit.Fill(SceneKit.Add<Synovik.UI.UIAudioController>("clicks"));
+            foreach (var audio in new Component[] { music, clicks })
+                owners.Add(Active(audio.Set("_source", audio.gameObject.AddComponent<AudioSource>())));
+            Core(Screen(), play);
+
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Menu");
+            EngineHost.RunFrame();
+            var events = new object[] { typeof(GameManager), "PlayerDied", typeof(GameManager), "GameStopPressed", typeof(TutorialElement), "TutorialElementEntered",
+                typeof(TutorialElement), "TutorialElementFinished", typeof(TutorialElement), "TutorialEnded", typeof(Achievement), "AchievementCompleted",
+                statistics, "RateChanged", ManagerSingleton<SettingsManager>.Instance, "VolumeSettingsChanged" };
+            for (int i = 0; i < events.Length; i += 2)
+            {
+                var owner = events[i] as Type ?? events[i].GetType();
+                var handlers = (Delegate)owner.GetField((string)events[i + 1], BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                    .GetValue(events[i] is Type ? null : events[i]);
+                Assert.DoesNotContain(handlers?.GetInvocationList() ?? new Delegate[0], handler => owners.Any(o => ReferenceEquals(o, handler.Target)));
+            }
+        }
+
+        [Fact]
         public void TasksAchievementsAndEvents_ListTheirEntries_CollectPaysAReachedLevel_AndTheEventPrizeIsShown()
         {
             var coinTask = Task<DayTaskInfo>(1, 5, 10);
@@ -521,6 +560,12 @@ namespace Game.Tests
             Assert.Same(waitScreen, core.CurrentScreen);
             EngineHost.RunFor(0.2f);
             Assert.Same(main, core.CurrentScreen);
+            Assert.Equal(1, timeOuts());
+            waiting.ShowDefault();
+            EngineHost.RunFor(1f);
+            waiting.ShowDefault(); // shown again: the time-out counts from here
+            EngineHost.RunFor(1.5f);
+            Assert.Same(waitScreen, core.CurrentScreen);
             Assert.Equal(1, timeOuts());
         }
 
