@@ -370,13 +370,7 @@ namespace Game.Tests
         {
             player.TutorialPassed = false;
             Chunk tutorial = MakeChunk("Tutorial");
-            var finish = Component<TutorialElement>(EngineHost.CreateAsset("Finish"));
-            finish.transform.SetParent(tutorial.transform, false);
-            finish.transform.localPosition = new Vector3(0, 1, 10);
-            BoxCollider trigger = finish.gameObject.AddComponent<BoxCollider>();
-            trigger.isTrigger = true;
-            trigger.size = new Vector3(9, 2, 1);
-            finish.Set("attachedCollider", trigger).Set("finishingElement", true);
+            TutorialStep(tutorial, "Finish", 10).Set("finishingElement", true);
             BuildScene(MakeChunk("Straight"), tutorial);
             Assert.StartsWith("Tutorial", GameManager.GeneratedChunks[0].name);
 
@@ -391,13 +385,7 @@ namespace Game.Tests
         {
             player.TutorialPassed = false;
             Chunk tutorial = MakeChunk("Tutorial");
-            var step = Component<TutorialElement>(EngineHost.CreateAsset("Step"));
-            step.transform.SetParent(tutorial.transform, false);
-            step.transform.localPosition = new Vector3(0, 1, 5);
-            BoxCollider trigger = step.gameObject.AddComponent<BoxCollider>();
-            trigger.isTrigger = true;
-            trigger.size = new Vector3(9, 2, 1);
-            step.Set("attachedCollider", trigger).Set("failsTutorial", true).Set("timeSlow", 1f)
+            TutorialStep(tutorial, "Step", 5).Set("failsTutorial", true).Set("timeSlow", 1f)
                 .Set("inputDirection", CharacterPlayerController.InputDirection.Up);
             BuildScene(MakeChunk("Straight"), tutorial);
             int respawns = 0;
@@ -406,6 +394,18 @@ namespace Game.Tests
             Run(1f);
             Assert.Equal(0, respawns);
             Assert.True(runner.transform.position.z > 10);
+        }
+
+        // A tutorial element across the track at z, with its trigger.
+        private static TutorialElement TutorialStep(Chunk tutorial, string name, float z)
+        {
+            var step = Component<TutorialElement>(EngineHost.CreateAsset(name));
+            step.transform.SetParent(tutorial.transform, false);
+            step.transform.localPosition = new Vector3(0, 1, z);
+            BoxCollider trigger = step.gameObject.AddComponent<BoxCollider>();
+            trigger.isTrigger = true;
+            trigger.size = new Vector3(9, 2, 1);
+            return step.Set("attachedCollider", trigger);
         }
 
         // ---------------------------------------------------------------- rules
