@@ -458,7 +458,7 @@ namespace Synovik.Core.World
 					for (int i = 0; i < chunkLength / coinDistance; i++)
 					{
 						Currency spawnedCurrency = GetCorrectCurrency().Spawn(GetCorrectedSpawnPosition(
-							startPosition + chunk.Rotation * new Vector3(0, 0, 1) * i * coinDistance + center)) as Currency;
+							startPosition + chunk.Rotation * Vector3.forward * i * coinDistance + center)) as Currency;
 						chunk.ParentedCoins.Add(spawnedCurrency);
 						spawnedCurrency.ParentChunk = chunk;
 						
@@ -522,7 +522,7 @@ namespace Synovik.Core.World
 			{
 				TrackBlocker spawnedBlocker =
 					trackBlockerPrefab.Spawn(GetCorrectedSpawnPosition(startPosition + entry.relativePosition *
-					                                  chunkLength * (chunk.Rotation * new Vector3(0, 0, 1))),
+					                                  chunkLength * (chunk.Rotation * Vector3.forward)),
 						chunk.Rotation)
 						as TrackBlocker;
 				spawnedBlocker.blockLeft = entry.blockLeft;
@@ -738,7 +738,7 @@ namespace Synovik.Core.World
 					// chunk being filled, since GenerateChunk sets it before the props. If all
 					// three lanes are taken the Random.Range below returns 0 and indexing the
 					// empty list throws.
-					tracks.RemoveAll(i => lastSpawnedChunk.obstacleArray.Select(entry => (int)entry.track).ToList().Contains(i));
+					tracks.RemoveAll(i => lastSpawnedChunk.obstacleArray.Select(entry => entry.track).ToList().Contains(i));
 					goto case TrackSpawnOptions.Random;
 				case TrackSpawnOptions.Left:
 					tracks = new List<int> {-1};
