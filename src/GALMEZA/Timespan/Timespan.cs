@@ -13,13 +13,13 @@ namespace GALMEZA.Timespan
         /// <summary> Remaining time in seconds </summary>
         public float RemainTime
         {
-            get { return (EndTime - ManagerSingleton<StatisticsDataManager>.Instance.LastUpdateTime) / 1e+07f; }
+            get { return (EndTime - ManagerSingleton<StatisticsDataManager>.Instance.LastUpdateTime) / (float) TimeSpan.TicksPerSecond; }
         }
 
         /// <summary> Total span in seconds </summary>
         public long TotalTime
         {
-            get { return Span / 10000000L; }
+            get { return Span / TimeSpan.TicksPerSecond; }
         }
 
         public bool IsStarted { get; private set; }
@@ -31,7 +31,7 @@ namespace GALMEZA.Timespan
 
         public Timespan(float span)
         {
-            Span = (long) (span * 1e+07f);
+            Span = (long) (span * TimeSpan.TicksPerSecond);
             StartTime = 0L;
             EndTime = 0L;
             IsStarted = false;
@@ -58,7 +58,7 @@ namespace GALMEZA.Timespan
         {
             if (multiplier > 0f && multiplier < 1f)
             {
-                EndTime -= (long) (RemainTime * 1e+07f * multiplier);
+                EndTime -= (long) (RemainTime * TimeSpan.TicksPerSecond * multiplier);
             }
         }
     }
