@@ -256,10 +256,10 @@ namespace Synovik.Core.Character
 
             if (!continueRestart)
             {
-                foreach (Coroutine booster in activeBoostersCoroutines)
+                foreach (Coroutine boosterCoroutine in activeBoostersCoroutines)
                 {
-                    if (booster != null)
-                        StopCoroutine(booster);
+                    if (boosterCoroutine != null)
+                        StopCoroutine(boosterCoroutine);
                 }
 
                 RunnerEffects.ActivateShieldEffect(false);
@@ -535,7 +535,7 @@ namespace Synovik.Core.Character
             slideBlocked = blockSlide;
             jumpBlocked = blockJump;
 
-            FixCurrenTruck();
+            FixCurrentTrack();
         }
 
         #region Performing actions
@@ -572,7 +572,7 @@ namespace Synovik.Core.Character
             // move event or leap is triggered.
             int newTrack = Mathf.Clamp(currentTrack + direction, -1, 1);
 
-            bool isStatementCorrect = true;
+            bool isSideFree = true;
 
             if (blockSideMoveOnEnviorment)
             {
@@ -593,10 +593,10 @@ namespace Synovik.Core.Character
                     GameManager.CurrentTrackWidth,
                     isFreeFromObstacles ? Color.green : Color.red, 1);
 
-                isStatementCorrect = isFreeFromObstacles && isFreeFromEnviorment;
+                isSideFree = isFreeFromObstacles && isFreeFromEnviorment;
             }
 
-            if (!blockedTracks.Contains(newTrack) && isStatementCorrect)
+            if (!blockedTracks.Contains(newTrack) && isSideFree)
             {
                 if (currentTrack != newTrack)
                 {
@@ -864,7 +864,7 @@ namespace Synovik.Core.Character
                     currentJumpTime = 0;
                     isJumpingFrame = false;
                     startJumpHeight = transform.position.y;
-                    jumpDebuged = false;
+                    isJumpApexRecorded = false;
                     // The launch frame moves by unscaled delta time, so the first step of the jump
                     // is not cut short by time scale.
                     isUnscaled = true;
@@ -895,9 +895,9 @@ namespace Synovik.Core.Character
                 // Records when the ascent ended, the first airborne frame with falling speed. The
                 // down curve is evaluated from this point, so its input starts at 0 when the fall
                 // begins.
-                if (verticalSpeed < 0 && !jumpDebuged)
+                if (verticalSpeed < 0 && !isJumpApexRecorded)
                 {
-                    jumpDebuged = true;
+                    isJumpApexRecorded = true;
                     currentJumpUpDuration = currentJumpTime;
                 }
 
@@ -926,7 +926,7 @@ namespace Synovik.Core.Character
         }
 
         private float startJumpHeight;
-        private bool jumpDebuged;
+        private bool isJumpApexRecorded;
         private float colliderDefaultHeight;
         private float characterDefaultHeight;
 
@@ -1090,7 +1090,7 @@ namespace Synovik.Core.Character
 
         #endregion
 
-        void FixCurrenTruck()
+        void FixCurrentTrack()
         {
             // If all three tracks are blocked, no free track exists and the current track is kept
             // as it is.
