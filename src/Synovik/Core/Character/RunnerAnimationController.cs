@@ -179,8 +179,8 @@ namespace Synovik.Core.Character
             float playAnimationCoef = timeToHit > 0.05f ? beforeHitDelay / timeToHit : maxHitSpeed;
             animator.SetFloat(hitSpeed, playAnimationCoef);
             
-            // Direction 0 plays the left full hit. Every other value plays the right one.
-            int hitAnimationName = (int)runner.LastSwitchedDirection == 0 ? meleeFullHitLeft : meleeFullHitRight;
+            // A switch to the left plays the left full hit. Every other value plays the right one.
+            int hitAnimationName = runner.LastSwitchedDirection == RunnerCharacter.SideDirection.Left ? meleeFullHitLeft : meleeFullHitRight;
             animator.SetTrigger(hitAnimationName);
             
             HitStarted?.Invoke();
