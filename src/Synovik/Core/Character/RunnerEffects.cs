@@ -74,8 +74,8 @@ namespace Synovik.Core.Character
     {
       // The texture sheet module is a struct handle; setting enabled on the copy still changes the
       // particle system.
-      var _mainModule = randomEffect.textureSheetAnimation;
-      _mainModule.enabled = sheetAnimationEnabled;
+      var _textureSheetModule = randomEffect.textureSheetAnimation;
+      _textureSheetModule.enabled = sheetAnimationEnabled;
       hitEffectMaterial.SetTexture(mainTexID, texture);
     }
 
