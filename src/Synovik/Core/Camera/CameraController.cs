@@ -76,9 +76,9 @@ namespace Synovik.Core.Camera
             {
                 // Time elapsed inside the current shake segment; it is used as the lerp factor
                 // toward the next offset.
-                float tempTimeWith00 = currentShakeDuration - oneShakeDuration * (currentShakeIndex-1);
+                float segmentTime = currentShakeDuration - oneShakeDuration * (currentShakeIndex-1);
                 
-                transform.localPosition = defaultRigPosition + Vector3.Lerp(lastShakePosition, expectedPosition, tempTimeWith00 / oneShakeDuration);
+                transform.localPosition = defaultRigPosition + Vector3.Lerp(lastShakePosition, expectedPosition, segmentTime / oneShakeDuration);
 
                 // When a segment ends, the reached offset becomes the new start and a smaller
                 // random target is picked.
