@@ -31,7 +31,7 @@ namespace Synovik.Core.Character.Weapons
     // Event functions
     private void Start()
     {
-      // Never unsubscribed in the code shown.
+      // Never unsubscribed.
       TouchDetector.TouchDetected +=OnInputRecieved;
     }
 
