@@ -19,7 +19,7 @@ namespace Synovik.Meta.Equipment
         [SerializeField, ShowIf(nameof(hasIntertia))] private float acceleration;
         [SerializeField, ShowIf(nameof(hasIntertia))] private float _touchTrashhold;
 
-        private List<EquipmentPreview> activewPreviews;
+        private List<EquipmentPreview> activePreviews;
         private float currentVelocity;
 
         private int currentTouchID;
@@ -39,7 +39,7 @@ namespace Synovik.Meta.Equipment
         private void Awake()
         {
             instance = this;
-            activewPreviews = new List<EquipmentPreview>();
+            activePreviews = new List<EquipmentPreview>();
         }
 
         private void Start()
@@ -48,12 +48,12 @@ namespace Synovik.Meta.Equipment
 
         private void Update()
         {
-            foreach (var preview in activewPreviews)
+            foreach (var preview in activePreviews)
             {
                 preview.transform.position = PreviewPosition + preview.Offset;
             }
 
-            if (activewPreviews.Count <= 0) return;
+            if (activePreviews.Count <= 0) return;
             float input = 0;
 
             canDrag = Input.GetMouseButton(0) || Input.touchCount > 0;
@@ -68,7 +68,7 @@ namespace Synovik.Meta.Equipment
                     {
                         input = touch.deltaPosition.x * touchSensitivity;
 
-                        foreach (var preview in activewPreviews)
+                        foreach (var preview in activePreviews)
                         {
                             preview.Rotate(-input * rotateSensitivity);
                         }
@@ -89,26 +89,26 @@ namespace Synovik.Meta.Equipment
         {
             if (objectToView == null) return;
             var viewerObject = objectToView.Spawn(PreviewPosition + objectToView.Offset, Quaternion.identity, instance.transform) as EquipmentPreview;
-            instance.activewPreviews.Add(viewerObject);
+            instance.activePreviews.Add(viewerObject);
             
             canDrag = true;
         }
 
         public static void HideAll()
         {
-            foreach (var preview in instance.activewPreviews)
+            foreach (var preview in instance.activePreviews)
             {
                 preview.Destroy();
             }
 
             instance.currentVelocity = 0;
             canDrag = false;
-            instance.activewPreviews.Clear();
+            instance.activePreviews.Clear();
         }
 
         private void RotateObjects(bool hasNonZeroInput)
         {
-            foreach (var preview in activewPreviews)
+            foreach (var preview in activePreviews)
             {
                 preview.Rotate(-currentVelocity* Time.deltaTime);
             }
