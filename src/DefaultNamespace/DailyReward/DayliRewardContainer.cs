@@ -20,7 +20,7 @@ namespace DefaultNamespace.DailyReward
 
         protected virtual Sprite TodayBtn => Controller.TodayBtn;
         protected virtual Sprite RegularBtn => Controller.RegularBtn;
-        protected GameObject __fade => _fade;
+        protected GameObject FadeObject => _fade;
 
         /// <summary>
         /// A day counts as completed once the last received day index has reached this container's

@@ -21,7 +21,7 @@ namespace DefaultNamespace.DailyReward
 			_background.sprite = Controller.Shop.DailyRewards.CurrentDay == _id && Controller.Shop.DailyRewards.HasReward ? _today : _regular;
 
 			_completed.gameObject.SetActive(Completed);
-			__fade.SetActive(Completed);
+			FadeObject.SetActive(Completed);
 		}
 
 		protected override void UnFade()
