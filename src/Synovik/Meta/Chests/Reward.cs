@@ -150,20 +150,20 @@ namespace Synovik.Meta.Chests
 		/// </summary>
 		private Reward.RewardType CalculateRewardType(bool hasAvailableSkins, bool hasAvailableWeapons)
 		{
-			var repeatsTotal = gold.Probability + diamonds.Probability;
+			var probabilityTotal = gold.Probability + diamonds.Probability;
 			if (hasAvailableSkins)
 			{
-				repeatsTotal += skinProbability;
+				probabilityTotal += skinProbability;
 			}
 
 			if (hasAvailableWeapons)
 			{
-				repeatsTotal += weaponProbability;
+				probabilityTotal += weaponProbability;
 			}
 
 			// Skin and weapon weights count, in the total and in the running sum below, only when
 			// that equipment exists.
-			var chance = Random.Range(0f, repeatsTotal);
+			var chance = Random.Range(0f, probabilityTotal);
 
 			var currentChance = gold.Probability;
 			if (currentChance > chance)
