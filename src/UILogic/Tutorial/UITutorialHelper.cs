@@ -26,7 +26,7 @@ namespace UILogic.Tutorial
             // These static event subscriptions are removed when this object is destroyed.
             TutorialElement.TutorialElementEntered += Play;
             TutorialElement.TutorialElementFinished += UnPlay;
-            GameManager.GameStopPressed += DlyaDaunov;
+            GameManager.GameStopPressed += ExitToMainScreen;
             TutorialElement.TutorialEnded += TutorialEnded;
         }
 
@@ -34,7 +34,7 @@ namespace UILogic.Tutorial
         {
             TutorialElement.TutorialElementEntered -= Play;
             TutorialElement.TutorialElementFinished -= UnPlay;
-            GameManager.GameStopPressed -= DlyaDaunov;
+            GameManager.GameStopPressed -= ExitToMainScreen;
             TutorialElement.TutorialEnded -= TutorialEnded;
         }
 
@@ -90,7 +90,7 @@ namespace UILogic.Tutorial
         /// <summary>
         /// Runs on GameStopPressed: hides the hint and goes back to the main screen.
         /// </summary>
-        private void DlyaDaunov()
+        private void ExitToMainScreen()
         {
             UnPlay();
             _main.ShowSelf();
