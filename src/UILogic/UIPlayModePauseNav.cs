@@ -59,18 +59,18 @@ namespace UILogic
             GameManager.StopGame();
             // Set before the main screen is shown, which hides this one, so Hide does not resume a
             // stopped game.
-            isEixt = true;
+            _isExiting = true;
             _mainScreen.ShowSelf();
 
             // The screen stack is cleared so going back does not return to the pause screen.
             Core.ResetStack();
         }
 
-        private bool isEixt = false;
+        private bool _isExiting = false;
 
         public override void Show()
         {
-            isEixt = false;
+            _isExiting = false;
             GameManager.PauseGame();
             base.Show();
         }
@@ -79,7 +79,7 @@ namespace UILogic
         {
             base.Hide();
 
-            if (!isEixt)
+            if (!_isExiting)
             {
                 GameManager.ContinueGame();
             }
