@@ -41,11 +41,11 @@ namespace UILogic {
             while (_isPlaying) {
                 // The upper bound is exclusive, so this is a valid index; an empty _clips fails on
                 // the next line.
-                int a = UnityEngine.Random.Range(0, _clips.Length);
+                int clipIndex = UnityEngine.Random.Range(0, _clips.Length);
                 _source.Stop();
-                _source.PlayOneShot(_clips[a]);
+                _source.PlayOneShot(_clips[clipIndex]);
                 // Real-time wait so the playlist keeps advancing while timeScale is 0.
-                yield return new WaitForSecondsRealtime(_clips[a].length);
+                yield return new WaitForSecondsRealtime(_clips[clipIndex].length);
             }
         }
 
