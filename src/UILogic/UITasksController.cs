@@ -56,16 +56,16 @@ namespace UILogic {
 
             // Tasks are sorted by completion fraction, highest first, so the most advanced appear
             // at the top. A Target of 0 gives infinity or NaN here.
-            var avaliableTasks = new List<Synovik.Meta.Tasks.DayTasks.DayTask>(ManagerSingleton<TasksDataManager>.Instance.AvailableDayTasks.OrderByDescending((daytask) => (float)daytask.TaskProgress / daytask.Target));
+            var availableTasks = new List<Synovik.Meta.Tasks.DayTasks.DayTask>(ManagerSingleton<TasksDataManager>.Instance.AvailableDayTasks.OrderByDescending((daytask) => (float)daytask.TaskProgress / daytask.Target));
 
             // Walks over the longer of the task and row lists so extra rows get hidden.
-            for (int a = 0; a < avaliableTasks.Count || a < _containers.Count; a++) {
-                if (avaliableTasks.Count > a) {
+            for (int a = 0; a < availableTasks.Count || a < _containers.Count; a++) {
+                if (availableTasks.Count > a) {
                     if (_containers.Count <= a) {
                         // Init already calls UpdateUI, so this second call repeats the same
                         // refresh.
                         var container = Instantiate(_container, _tasksParent);
-                        container.Init(this, avaliableTasks[a]);
+                        container.Init(this, availableTasks[a]);
                         container.UpdateUI();
                         _containers.Add(container);
 
@@ -75,7 +75,7 @@ namespace UILogic {
                         _containers[a].transform.SetAsLastSibling();
                     } else if (_containers.Count > a) {
                         _containers[a].gameObject.SetActive(true);
-                        _containers[a].SetData(avaliableTasks[a]);
+                        _containers[a].SetData(availableTasks[a]);
                     }
                 } else if (_containers.Count > a) {
                     // Surplus rows are deactivated and kept for reuse.
