@@ -42,7 +42,7 @@ namespace UILogic
             
             // Achievements are sorted by progress ratio, highest first; the list is copied so it
             // can be indexed.
-            List<Achievement> data = new List<Achievement>(ManagerSingleton<TasksDataManager>.Instance.ViewableAchievements.OrderByDescending(daytask => (float)daytask.TaskProgress / daytask.Target));
+            List<Achievement> data = new List<Achievement>(ManagerSingleton<TasksDataManager>.Instance.ViewableAchievements.OrderByDescending(achievement => (float)achievement.TaskProgress / achievement.Target));
             // The loop runs to the longer of the data and the pooled containers, so extra
             // containers get hidden instead of destroyed.
             for (int i = 0; i < data.Count || i < _containers.Count; i++)
@@ -52,12 +52,12 @@ namespace UILogic
                     if (_containers.Count <= i)
                     {
                         // A new container is created only when data outnumbers the existing pool.
-                        UIAchievementsContainer cont = Instantiate(_container, _tasksParent);
-                        cont.Init(this, data[i]);
-                        cont.UpdateUI();
-                        _containers.Add(cont);
+                        UIAchievementsContainer container = Instantiate(_container, _tasksParent);
+                        container.Init(this, data[i]);
+                        container.UpdateUI();
+                        _containers.Add(container);
                         
-                        cont.transform.SetAsLastSibling();
+                        container.transform.SetAsLastSibling();
                         _containers[i].transform.SetAsLastSibling();
                     }
                     else if (_containers.Count > i)
