@@ -59,10 +59,10 @@ namespace UILogic
                 }
                 else
                 {
-                    var cont = Instantiate(_container, _containersParent);
-                    cont.Init(item, this);
-                    cont.transform.SetAsLastSibling();
-                    _containers.Add(cont);
+                    var container = Instantiate(_container, _containersParent);
+                    container.Init(item, this);
+                    container.transform.SetAsLastSibling();
+                    _containers.Add(container);
                 }
 
                 index++;
