@@ -165,16 +165,16 @@ namespace UILogic
             // Each reward sector is 60 degrees, so Ids 0 to 5 fill the circle. The extra 360 keeps
             // the target positive before the modulo.
             const int ItemStep = 60;
-            const int TwoSidesStep = 360;
+            const int FullTurn = 360;
 
-            float _item = _reward.Id * ItemStep + TwoSidesStep;
+            float targetAngle = _reward.Id * ItemStep + FullTurn;
             _prevRewardId = _reward.Id; 
 
             _lock = true;
             float time = 0;
             // Start from the current angle reduced to 0 to 360, so rotation keeps going from where
             // the last spin stopped.
-            float x0 = _wheel.transform.rotation.eulerAngles.z % TwoSidesStep;
+            float x0 = _wheel.transform.rotation.eulerAngles.z % FullTurn;
 
             float v0 = 200;
             while (time <= _accelerationTime)
@@ -188,17 +188,17 @@ namespace UILogic
             // Deceleration starts at speed accelerationTime * acceleration and falls to zero over
             // _decelerationTime. With defaults 5 and 100 that is 500 deg/s and a = -100.
             v0 = _accelerationTime * _acceleration;
-            float _deceleration = -v0 / _decelerationTime;
+            float deceleration = -v0 / _decelerationTime;
 
             {
                 // Расчёт конечного угла
 
-                x0 = (_item - Xt(_decelerationTime, 0, v0, _deceleration) % TwoSidesStep) % TwoSidesStep;
+                x0 = (targetAngle - Xt(_decelerationTime, 0, v0, deceleration) % FullTurn) % FullTurn;
             }
 
             while (time <= _decelerationTime)
             {
-                _wheel.transform.rotation = Quaternion.Euler(0.0f, 0.0f, Xt(time, x0, v0, _deceleration) % TwoSidesStep);
+                _wheel.transform.rotation = Quaternion.Euler(0.0f, 0.0f, Xt(time, x0, v0, deceleration) % FullTurn);
                 time += Time.deltaTime;
                 yield return null;
             }
