@@ -62,7 +62,7 @@ namespace UILogic.Inventory
         /// <summary>
         /// The first tile found that is bought and equipped; OnEnable selects it first.
         /// </summary>
-        private UIInventoryContainer _equiped;
+        private UIInventoryContainer _equipped;
         
         
         private Action _equipmentChanged;
@@ -112,8 +112,8 @@ namespace UILogic.Inventory
                 _containers[i] = Instantiate(_containerPrefab,_containersParent);
                 _containers[i].Init(this, content[i], i);
                 
-                if(_equiped == null && content[i].HasBeenBought && content[i].Equipment.IsEquipped)
-                    _equiped = _containers[i];
+                if(_equipped == null && content[i].HasBeenBought && content[i].Equipment.IsEquipped)
+                    _equipped = _containers[i];
             }
 
             // An empty shop list makes index 0 out of range here.
@@ -184,9 +184,9 @@ namespace UILogic.Inventory
         /// </summary>
         private void OnEnable()
         {
-            if (_equiped != null)
+            if (_equipped != null)
             {
-                Select(_equiped);
+                Select(_equipped);
             }
             else
             {
@@ -306,7 +306,7 @@ namespace UILogic.Inventory
             {
                 _selected.Data.Equipment.Equip(false);
                 _selected.UpdateUI();
-                _equiped = _selected;
+                _equipped = _selected;
                 _equipmentChanged();
                 UpdateUI();
             }
