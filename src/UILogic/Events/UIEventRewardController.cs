@@ -46,7 +46,7 @@ namespace UILogic.Events
             base.UpdateUI();
             // With a total of zero the float division gives NaN or infinity rather than an
             // exception.
-            _slider.value = (float)TasksDataManager.Instance.EventTasksCompleted / (float)TasksDataManager.Instance.EventTasskTotal;
+            _slider.value = (float)TasksDataManager.Instance.EventTasksCompleted / TasksDataManager.Instance.EventTasskTotal;
             _count.text = $"{TasksDataManager.Instance.EventTasksCompleted}/{TasksDataManager.Instance.EventTasskTotal}";
         }
 

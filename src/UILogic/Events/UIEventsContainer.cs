@@ -65,7 +65,7 @@ namespace UILogic.Events
             {
                 _progressSlider.gameObject.SetActive(true);
                 // A Target of zero gives NaN or infinity instead of an exception.
-                _progressSlider.value = (float)_dayTask.TaskProgress / (float)_dayTask.Target;
+                _progressSlider.value = (float)_dayTask.TaskProgress / _dayTask.Target;
                 _progressText.text = $"{_dayTask.TaskProgress}/{_dayTask.Target}";
             }
             else

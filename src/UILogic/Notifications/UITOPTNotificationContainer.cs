@@ -45,7 +45,7 @@ namespace UILogic.Notifications
         {
 
             // Example: counter 3 of amount 5 gives 0.6 and the text "3/5".
-            _slider.normalizedValue = (float)_controller._Shop.DailyRewards.DailyPrizeCurrentCounter / (float)_controller._Shop.DailyRewards.DailyPrizeAmount;
+            _slider.normalizedValue = (float)_controller._Shop.DailyRewards.DailyPrizeCurrentCounter / _controller._Shop.DailyRewards.DailyPrizeAmount;
             _amount.text = string.Format("{0}/{1}", _controller._Shop.DailyRewards.DailyPrizeCurrentCounter, _controller._Shop.DailyRewards.DailyPrizeAmount);
         }
 
@@ -62,7 +62,7 @@ namespace UILogic.Notifications
         private IEnumerator NotificationDisabler()
         {
             _anim.Play("Show");
-            yield return new WaitForSeconds((float)_controller.Duration);
+            yield return new WaitForSeconds(_controller.Duration);
             _anim.Play("Hide");
 
             // Waits for the hide animation to finish before deactivating.
