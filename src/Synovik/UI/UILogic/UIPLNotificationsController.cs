@@ -85,7 +85,7 @@ namespace Synovik.UI.UILogic
             if (_notifications.Count > 0 && !_lock)
             {
                 _lock = true;
-                var obj = _notifications.Last();
+                var notification = _notifications.Last();
                 _notifications.RemoveAt(_notifications.Count - 1);
 
                 // The container is created for the first pop-up and reused after that.
@@ -94,7 +94,7 @@ namespace Synovik.UI.UILogic
                     _containerGO = Instantiate(_container, _containersParent);
                     _containerGO.Init(this);
                 }
-                _containerGO.Show(obj.Description, obj.Header, _icon); 
+                _containerGO.Show(notification.Description, notification.Header, _icon); 
             }
         }
 
