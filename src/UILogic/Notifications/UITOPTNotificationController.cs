@@ -45,10 +45,10 @@ namespace UILogic.Notifications
                 return;
             }
 
-            _shop.DailyRewards.DailyPrizeRecieved += OnShow;
+            _shop.DailyRewards.DailyPrizeRecieved += ShowNotification;
         }
 
-        private void OnShow()
+        private void ShowNotification()
         {
             _container.Show();
         }
