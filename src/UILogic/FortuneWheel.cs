@@ -126,7 +126,7 @@ namespace UILogic
                 _adSpinButtonData.ApplyData(_inactiveBtn, _buttonsFade);
             }
 
-            _spinRoutine = StartCoroutine(WheelSpiner());
+            _spinRoutine = StartCoroutine(WheelSpinner());
         }
 
         public void SpindDiamonds()
@@ -141,14 +141,14 @@ namespace UILogic
             // waiting for UpdateUI.
             _crystalsSpin.interactable = _shop.Lottery.CanRollForDiamonds;
 
-            _spinRoutine = StartCoroutine(WheelSpiner());
+            _spinRoutine = StartCoroutine(WheelSpinner());
         }
 
         /// <summary>
         /// Two-phase spin. It accelerates from the current angle, then decelerates over a path
         /// chosen so the final angle equals the reward's sector.
         /// </summary>
-        private IEnumerator WheelSpiner()
+        private IEnumerator WheelSpinner()
         {
             // No reward means no animation and no lock, so the buttons stay usable.
             if (_reward == null)
