@@ -25,11 +25,11 @@ namespace UILogic.Inventory
             if (_controller == null)
             { DebugMsg("Null controller");return; }
                 
-            _button.onClick.AddListener(Action);
+            _button.onClick.AddListener(ShowItemInfo);
         }
 
 
-        private void Action()
+        private void ShowItemInfo()
         {
             // Needs a UIHintPopUpController whose _isSingleTone is set, since only that sets
             // Instance.

@@ -21,10 +21,10 @@ namespace Synovik.UI.UICore.Helpers
                 return;
             }
 
-            _source.onClick.AddListener(Action);
+            _source.onClick.AddListener(ForwardClick);
         }
 
-        private void Action()
+        private void ForwardClick()
         {
             _target.onClick.Invoke();
         }
