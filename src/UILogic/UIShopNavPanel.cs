@@ -17,7 +17,7 @@ namespace UILogic {
         /// <summary>
         /// The currently shown entry, or null when none is shown.
         /// </summary>
-        private NavEntry _prev;
+        private NavEntry _current;
 
         public override void Init(UIScreen screen) {
             base.Init(screen);
@@ -32,15 +32,15 @@ namespace UILogic {
         /// Turns the previous entry back off and re-enables its button before showing the new one.
         /// </summary>
         private void SetScreen(NavEntry entry) {
-            if (_prev != null) {
-                _prev.Screen.SetActive(false);
-                _prev.Button.interactable = true;
+            if (_current != null) {
+                _current.Screen.SetActive(false);
+                _current.Button.interactable = true;
             }
 
-            _prev = entry;
+            _current = entry;
 
-            _prev.Screen.SetActive(true);
-            _prev.Button.interactable = false;
+            _current.Screen.SetActive(true);
+            _current.Button.interactable = false;
         }
 
         /// <summary>
@@ -58,19 +58,19 @@ namespace UILogic {
         public override void Show() {
             base.Show();
 
-            if (_prev != null) {
-                _prev.Screen.SetActive(false);
-                _prev.Button.interactable = true;
-                _prev = null;
+            if (_current != null) {
+                _current.Screen.SetActive(false);
+                _current.Button.interactable = true;
+                _current = null;
             }
             SetScreen(_shopScreens[_defaultScreen]);
         }
 
         public override void Hide() {
-            if (_prev != null) {
-                _prev.Screen.SetActive(false);
-                _prev.Button.interactable = true;
-                _prev = null;
+            if (_current != null) {
+                _current.Screen.SetActive(false);
+                _current.Button.interactable = true;
+                _current = null;
             }
         }
 
