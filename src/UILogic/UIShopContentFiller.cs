@@ -81,11 +81,11 @@ namespace UILogic {
 
             // Existing containers are reused in order and only the shortfall is instantiated, e.g.
             // 5 weapons after 3 skins reuses 3 and adds 2.
-            int a = 0;
+            int index = 0;
             foreach (var weapon in _shop.AvailableWeapons) {
-                if (_containers.Count > a) {
-                    _containers[a].SetData(weapon);
-                    _containers[a].Show();
+                if (_containers.Count > index) {
+                    _containers[index].SetData(weapon);
+                    _containers[index].Show();
                 } else {
                     var container = Instantiate(_container, _containersParent);
                     container.Init(weapon, this);
@@ -93,13 +93,13 @@ namespace UILogic {
 
                     _containers.Add(container);
                 }
-                a++;
+                index++;
             }
 
             // Containers left over from a longer list are hidden rather than destroyed so they can
             // be reused.
-            for (; a < _containers.Count; a++) {
-                _containers[a].Hide();
+            for (; index < _containers.Count; index++) {
+                _containers[index].Hide();
             }
         }
 
@@ -116,11 +116,11 @@ namespace UILogic {
                 return;
             }
             _curr = 1;
-            int a = 0;
+            int index = 0;
             foreach (var skin in _shop.AvailableSkins) {
-                if (_containers.Count > a) {
-                    _containers[a].SetData(skin);
-                    _containers[a].Show();
+                if (_containers.Count > index) {
+                    _containers[index].SetData(skin);
+                    _containers[index].Show();
                 } else {
                     var container = Instantiate(_container, _containersParent);
                     container.Init(skin, this);
@@ -128,11 +128,11 @@ namespace UILogic {
 
                     _containers.Add(container);
                 }
-                a++;
+                index++;
             }
 
-            for (; a < _containers.Count; a++) {
-                _containers[a].Hide();
+            for (; index < _containers.Count; index++) {
+                _containers[index].Hide();
             }
         }
 
