@@ -306,10 +306,10 @@ namespace Synovik.Core.Character
         public void EquipSkinWithDelay()
         {
             // Re-equipping waits 0.1 s after the skin-change notification.
-            Invoke(nameof(EquipSkin2), 0.1f);
+            Invoke(nameof(EquipSkinAfterDelay), 0.1f);
         }
 
-        void EquipSkin2()
+        void EquipSkinAfterDelay()
         {
             EquipSkin(false);
         }

@@ -25,7 +25,6 @@ namespace Synovik.Core.Character
     public Animator SkinAnimator => skinAnimator;
     public SkinSounds SkinSounds => skinSounds;
     public Material SkinMaterial => skinMaterial;
-    public EquipmentInfo SkinData1 => skinData;
     public Renderer SkinRenderer => skinRenderer;
     public Transform HandBone => handBone;
     public Transform BackBone => backBone;
